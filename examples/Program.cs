@@ -1,0 +1,13 @@
+using System;
+
+// Picks one part's short example by the first argument.
+string part = args.Length > 0 ? args[0] : "";
+string[] rest = args.Length > 0 ? args[1..] : args;
+switch (part)
+{
+	case "ver": VerExample.Run(rest); break;
+	default:
+		Console.WriteLine("usage: dotnet run --project examples -- <ver>");
+		return 1;
+}
+return 0;
