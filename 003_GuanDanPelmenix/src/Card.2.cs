@@ -29,7 +29,7 @@ namespace GuanDanPelmenix
         EP_TSUPENEMY = 4,
     }
 
-    public class Card
+    public partial class Card
     {
         // high nibble represents card Color
         // low nibble represents number of a card  
@@ -40,20 +40,6 @@ namespace GuanDanPelmenix
             // bits 0-3. Example: Combine(0, 2, 5) = 0x10002005.
             return 1 << 28 | (int)(foldFlag << 20) | (color << 12) | number; 
         }
-
-        public static int ParseNumber(int card)
-        {
-            // Only the low four bits are kept, so numbers above 15 wrap into the same range.
-            return card & 0x0F;
-        }
-
-        public static int ParseColor(int card)
-        {
-            // The color stays shifted, so compare it against (color << 12) and not against a raw
-            // CardColor value.
-            return 0xf000 & card;
-        }
-
 
         public static bool IsKing(uint card)
         {

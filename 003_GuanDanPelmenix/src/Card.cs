@@ -6,7 +6,7 @@ namespace GuanDanPelmenix
 	/// Card code layout: bits 0-3 value, bits 4-7 color, bits 8 and up deck index; e.g. Combine(1,
 	/// 5, 14) is 256 + 80 + 14 = 350.
 	/// </summary>
-	public class Card
+	public partial class Card
 	{
 		public static int ParseColor(int c)
 		{

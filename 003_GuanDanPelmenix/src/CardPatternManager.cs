@@ -923,6 +923,11 @@ namespace GuanDanPelmenix
             return pattern;
         }
 
+        public CardPattern GetCardPattern(int index)
+        {
+            return GetCardPattern((CardPatternEnum)index);
+        }
+
         public bool MatchMaxWildCard(Player player, CardResult result, CardResult target)
         {
             // 已经确定了类型，就不用遍历了
