@@ -5,9 +5,10 @@ string part = args.Length > 0 ? args[0] : "";
 string[] rest = args.Length > 0 ? args[1..] : args;
 switch (part)
 {
+	case "guandan": GuanDanExample.Run(rest); break;
 	case "ver": VerExample.Run(rest); break;
 	default:
-		Console.WriteLine("usage: dotnet run --project examples -- <ver>");
+		Console.WriteLine("usage: dotnet run --project examples -- <guandan|ver>");
 		return 1;
 }
 return 0;

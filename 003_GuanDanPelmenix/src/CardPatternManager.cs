@@ -710,8 +710,7 @@ namespace GuanDanPelmenix
             }
 
             // 小王和大王不与炸弹匹配
-            if (listCards.Contains(14) ||
-                listCards.Contains(15))
+            if (IncludeKing(listCards))
             {
                 return false;
             }

@@ -765,7 +765,6 @@ namespace GuanDanPelmenix
                 //x walks ahead, y is the last number that continued the sequence
                 do
                 {
-                    curlst.Clear();
                     curlst = cards[x];
                     x++;
 
@@ -777,7 +776,6 @@ namespace GuanDanPelmenix
                         {
                             dismathCount++;
                             y = x;
-                            lastlst.Clear();
                             lastlst = cards[x];
 
                             //count same colored neighbours to find a tonghua shunzi
@@ -802,10 +800,10 @@ namespace GuanDanPelmenix
                             break;
                         }
                     }
-                } while (dismathCount == 5);
+                } while (dismathCount < 4 && cards.ContainsKey(x));
 
 
-                if (dismathCount ==5)
+                if (dismathCount == 4)
                 {
                     List<Int32> slst=new List<Int32>();
                     Int32 v = kv.Key;
@@ -909,16 +907,14 @@ namespace GuanDanPelmenix
 
 
                 }
-                while (y == 3);
+                while (y < 3);
 
                 if (y == 3)
                 {
-                    // The same list object is added to the map and then cleared below, so stored
-                    // entries share and lose its contents.
                     sanlianduiMap.Add(countSanlian, singleSangLianlst);
                     ++countSanlian;
                 }
-                singleSangLianlst.Clear();
+                singleSangLianlst = new List<Int32>();
 
             }
             
@@ -990,10 +986,7 @@ namespace GuanDanPelmenix
                         sanshunMap.Add(countSanShun, slst);
                         ++countSanShun;
                     }
-                    else
-                    {
-                        temnum = 0;
-                    }
+                    temnum = i;
                 }
             }
 
@@ -1220,7 +1213,7 @@ namespace GuanDanPelmenix
                 }
 
                 //check for LittleKing;
-                if (Card.ParseNumber(kv.Value[0]) == 16)
+                if (kv.Key == 16)
                 {
                     if (kv.Value.Count == 2)
                     {
@@ -1235,13 +1228,13 @@ namespace GuanDanPelmenix
                 }
 
                 //check for Big King
-                if (Card.ParseNumber(kv.Value[0]) == 17)
+                if (kv.Key == 17)
                 {
                     
                     // Two of each joker are recorded as a joker bomb under both joker sizes.
                     if (haveListLead && kv.Value.Count == 2)
                     {
-                        KeyValuePair<List<int>, CardPatternEnum> k1 = new KeyValuePair<List<int>, CardPatternEnum>(this.m_dictCards[((kv.Key - 1))], CardPatternEnum.WangZha);
+                        KeyValuePair<List<int>, CardPatternEnum> k1 = new KeyValuePair<List<int>, CardPatternEnum>(cards[((kv.Key - 1))], CardPatternEnum.WangZha);
                         this.m_bestIdeaForEachNumber.Add((kv.Key - 1), k1);
 
                         //present king zha
@@ -1264,7 +1257,7 @@ namespace GuanDanPelmenix
                     else
                     {
                         // With two small jokers but only one big one, both are offered as pairs.
-                        KeyValuePair<List<int>, CardPatternEnum> k1 = new KeyValuePair<List<int>, CardPatternEnum>(this.m_dictCards[((kv.Key - 1))], CardPatternEnum.DuiZi);
+                        KeyValuePair<List<int>, CardPatternEnum> k1 = new KeyValuePair<List<int>, CardPatternEnum>(cards[((kv.Key - 1))], CardPatternEnum.DuiZi);
                         this.m_bestIdeaForEachNumber.Add((kv.Key - 1), k1);
 
                         KeyValuePair<List<int>, CardPatternEnum> k2 = new KeyValuePair<List<int>, CardPatternEnum>(kv.Value, CardPatternEnum.DuiZi);
@@ -1284,7 +1277,7 @@ namespace GuanDanPelmenix
                     {
                         List<int> shunzi = new List<int>();
                         MakeShunZiFromNumberX(kv.Key, ref shunzi);
-                        KeyValuePair<List<int>, CardPatternEnum> p = new KeyValuePair<List<int>, CardPatternEnum>(shunzi, CardPatternEnum.DuiZi);
+                        KeyValuePair<List<int>, CardPatternEnum> p = new KeyValuePair<List<int>, CardPatternEnum>(shunzi, CardPatternEnum.ShunZi);
                         this.m_bestIdeaForEachNumber.Add(kv.Key, p);
                     }
                     else
@@ -1561,7 +1554,7 @@ namespace GuanDanPelmenix
                                 cr.pattern = CardPatternEnum.XiaoZhaDan;
                                 result.Add(cr);
                             }
-                            else if (lastCardSeq.pattern == CardPatternEnum.XiaoZhaDan && lastCardSeq.listCards.Count == 4 && kv.Key > Card.ParseNumber(lastCardSeq.listCards[0]))
+                            else if (lastCardSeq.pattern == CardPatternEnum.XiaoZhaDan && lastCardSeq.listCards.Count == 4 && m_table.Benchmark.IndexOf(kv.Key) > m_table.Benchmark.IndexOf(Card.ParseNumber(lastCardSeq.listCards[0])))
                             {
                                 CardResult cr = new CardResult();
                                 cr.normalCards = new List<int>(kv.Value);
@@ -1625,7 +1618,7 @@ namespace GuanDanPelmenix
         /// </summary>
         public Boolean CheckIfCanBeTerminate()
         {
-            if (this.m_dictCards.Count == 1 && CheckIfHasBomb())
+            if (this.m_dictCards.Count(kv => kv.Value.Count > 0) == 1 && CheckIfHasBomb())
             {
                 return true;
             }
