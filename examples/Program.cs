@@ -7,8 +7,9 @@ switch (part)
 {
 	case "guandan": GuanDanExample.Run(rest); break;
 	case "ver": VerExample.Run(rest); break;
+	case "galvetor": GalveTorExample.Run(rest); break;
 	default:
-		Console.WriteLine("usage: dotnet run --project examples -- <guandan|ver>");
+		Console.WriteLine("usage: dotnet run --project examples -- <galvetor|guandan|ver>");
 		return 1;
 }
 return 0;
