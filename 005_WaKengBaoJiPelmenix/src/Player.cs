@@ -788,7 +788,6 @@ namespace WaKengBaoJiPelmenix
                 lastCardByNumber = new List<int>();
                 do
                 {
-                    firstCardByNumber.Clear();
                     firstCardByNumber = cards[firstCardNum];
                     firstCardNum++;
 
@@ -798,7 +797,6 @@ namespace WaKengBaoJiPelmenix
                         {
                             count++;
                             lastCardNum = firstCardNum;
-                            lastCardByNumber.Clear();
                             lastCardByNumber = cards[firstCardNum];
                             foreach (int firstCard in firstCardByNumber)
                             {
@@ -822,9 +820,9 @@ namespace WaKengBaoJiPelmenix
 
                     }
 
-                } while (count == 5);
+                } while (count < 4 && cards.ContainsKey(firstCardNum));
 
-                if (count == 5)
+                if (count == 4)
                 {
                     //Now we have find a header call it temp.key, then check if it a header of consecutive 5 pairs.
                     tempShunzi = new List<int>();
@@ -916,11 +914,11 @@ namespace WaKengBaoJiPelmenix
                     }
 
 
-                } while (3 == count);            //out of the do 
+                } while (count < 3);            //out of the do 
 
                 if (3 == count)
                 {
-                    sanlianduiMap.Add(sanlianduiKey, tempSanlianduiVec);
+                    sanlianduiMap.Add(sanlianduiKey, new List<int>(tempSanlianduiVec));
                     sanlianduiKey++;
                 }
                 tempSanlianduiVec.Clear();
@@ -979,11 +977,7 @@ namespace WaKengBaoJiPelmenix
                          sanshunMap.Add(mapKey, shunsanVec);
                          mapKey++;
                      }
-                     else
-                         begin = 0;
-
-                     continue;
-
+                     begin = sanzhang;
                  }
 
              }
@@ -1474,7 +1468,7 @@ namespace WaKengBaoJiPelmenix
                                 lastCardResult.pattern = CardPatternEnum.XiaoZhaDan;
                                 result.Add(lastCardResult);
                             }
-                            else if (lastCardSeq.pattern == CardPatternEnum.XiaoZhaDan && 4 == lastCardSeq.listCards.Count && surroudCard.Key > Card.ParseNumber(lastCardSeq.listCards[0]))
+                            else if (lastCardSeq.pattern == CardPatternEnum.XiaoZhaDan && 4 == lastCardSeq.listCards.Count && m_table.Benchmark.IndexOf(surroudCard.Key) > m_table.Benchmark.IndexOf(Card.ParseNumber(lastCardSeq.listCards[0])))
                             {
                                 var lastCardResult = new CardResult();
                                 lastCardResult.normalCards = new List<int>(surroudCard.Value);
@@ -1527,12 +1521,11 @@ namespace WaKengBaoJiPelmenix
         }
 
         /// <summary>
-        /// Counts number keys in m_dictCards, not cards. So this holds only when the dictionary has
-        /// a single key and that number has four or more cards.
+        /// Holds only when the hand's cards are all of one number, four or more of them (one bomb).
         /// </summary>
         public bool CheckIfCanBeTerminate()
         {
-            if (1 == this.m_dictCards.Count && this.CheckIfHasBomb())
+            if (1 == this.m_dictCards.Count(e => e.Value.Count > 0) && this.CheckIfHasBomb())
             {
                 return true;
             }
