@@ -6,8 +6,9 @@ string[] rest = args.Length > 0 ? args[1..] : args;
 switch (part)
 {
 	case "ver": VerExample.Run(rest); break;
+	case "wakeng": WakengExample.Run(rest); break;
 	default:
-		Console.WriteLine("usage: dotnet run --project examples -- <ver>");
+		Console.WriteLine("usage: dotnet run --project examples -- <ver|wakeng>");
 		return 1;
 }
 return 0;
