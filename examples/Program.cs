@@ -5,11 +5,12 @@ string part = args.Length > 0 ? args[0] : "";
 string[] rest = args.Length > 0 ? args[1..] : args;
 switch (part)
 {
+	case "galvetor": GalveTorExample.Run(rest); break;
 	case "guandan": GuanDanExample.Run(rest); break;
 	case "ver": VerExample.Run(rest); break;
-	case "galvetor": GalveTorExample.Run(rest); break;
+	case "wakeng": WakengExample.Run(rest); break;
 	default:
-		Console.WriteLine("usage: dotnet run --project examples -- <galvetor|guandan|ver>");
+		Console.WriteLine("usage: dotnet run --project examples -- <galvetor|guandan|ver|wakeng>");
 		return 1;
 }
 return 0;
