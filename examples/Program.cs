@@ -6,6 +6,7 @@ string[] rest = args.Length > 0 ? args[1..] : args;
 switch (part)
 {
 	case "ver": VerExample.Run(rest); break;
+	case "bridetra": BrideTraExample.Run(rest); break;
 	default:
 		Console.WriteLine("usage: dotnet run --project examples -- <ver>");
 		return 1;
