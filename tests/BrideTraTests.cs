@@ -67,20 +67,26 @@ public class BrideTraTests
 	[Fact]
 	public void J2_ReadTheHand()
 	{
-		ulong id = Start(102, 5, 0x13, 0x113, 0x23, 0x1D, 0x25, 0x5E);
+		// Level K: the heart K is wild and is never offered as tribute.
+		ulong id = Start(102, 13, 0x13, 0x113, 0x23, 0x19, 0x2D);
 		Dictionary<int, List<int>> cards = Api.GetPlayerCards(id);
 		Assert.Equal(new[] { 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 1, 2, 14, 15 }, cards.Keys);
 		Assert.Equal(new[] { 0x13, 0x113, 0x23 }, cards[3]);
 		// The sorted view puts the level number last.
-		Assert.Equal(5, Api.GetPlayerCardSort(id).Keys.Last());
-		Assert.Equal(new[] { 0x13, 0x113, 0x23, 0x1D, 0x25, 0x5E }.OrderBy(c => c), Api.GetPlayerCardList(id).OrderBy(c => c));
-		Assert.Equal(6, Api.GetCardCount(id));
+		Dictionary<int, List<int>> sorted = Api.GetPlayerCardSort(id);
+		Assert.Equal(13, sorted.Keys.Last());
+		Assert.Equal(new[] { 0x13, 0x113, 0x23 }, sorted[3]);
+		Assert.Equal(new[] { 0x2D }, sorted[13]);
+		Assert.Equal(new[] { 0x13, 0x113, 0x23, 0x19, 0x2D }.OrderBy(c => c), Api.GetPlayerCardList(id).OrderBy(c => c));
+		Assert.Equal(5, Api.GetCardCount(id));
 		Assert.Equal(2, Api.GetCardCount(id, 0x13));
 		Assert.True(Api.HaveCard(id, 0x113));
 		Assert.False(Api.HaveCard(id, 0x33));
-		Assert.False(Api.IsWildCard(id, 0x13));
+		Assert.True(Api.IsWildCard(id, 0x2D));
+		Assert.True(Api.IsWildCard(id, 0x12D));
+		Assert.False(Api.IsWildCard(id, 0x1D));
 		Assert.Equal(new[] { 0x13, 0x113, 0x23 }, Api.GetMinCards(id));
-		Assert.Equal(new[] { 0x5E }, Api.GetMaxTribute(id));
+		Assert.Equal(new[] { 0x19 }, Api.GetMaxTribute(id));
 		Assert.Empty(Api.GetCardsOnTable(id));
 		Assert.Equal("HongTao_K", CommonApi.GetCardDescribe(0x2D));
 		Assert.Equal("HeiTao_A", CommonApi.GetCardDescribe(0x11));
@@ -97,6 +103,8 @@ public class BrideTraTests
 		Api.RemoveCards(id, new List<int> { 0x13, 0x6F });
 		Assert.Equal(new[] { 0x1A }, Api.GetPlayerCardList(id));
 		Assert.Empty(Api.GetPlayerCards(id)[3]);
+		Assert.Empty(Api.GetPlayerCardSort(id)[3]);
+		Assert.Equal(new[] { 0x1A }, Api.GetPlayerCardSort(id)[10]);
 	}
 
 	[Fact]
@@ -270,5 +278,76 @@ public class BrideTraTests
 		Assert.True(Api.GreaterThan(2, 111, bombType, new List<int>(five), bombType, four));
 		Assert.True(Api.GreaterThan(2, 111, (int)CardPatternEnum.WangZha, jokers.normalCards, bombType, five));
 		Assert.False(Api.GreaterThan(2, 111, bombType, five, (int)CardPatternEnum.WangZha, jokers.normalCards));
+	}
+
+	[Fact]
+	public void ParseCardsListGivesEachMatchingPatternOnce()
+	{
+		ulong id = Start(112, 9, 0x13, 0x14, 0x15, 0x16, 0x17, 0x23, 0x33, 0x24, 0x34, 0x29);
+		Assert.Equal(CardPatternEnum.ShunZi, Assert.Single(Api.ParseCardsList(id, R(0x13, 0x14, 0x15, 0x16, 0x17), null)).pattern);
+		Assert.Equal(CardPatternEnum.SanShun, Assert.Single(Api.ParseCardsList(id, R(0x13, 0x23, 0x33, 0x14, 0x24, 0x34), null)).pattern);
+		CardResult run = Assert.Single(Api.ParseCardsList(id, R(0x13, 0x14, 0x16, 0x17, 0x29), null));
+		Assert.Equal(new[] { 5 }, Numbers(run.replaceCards));
+		// Only plays that beat the target stay.
+		CardResult low = R(CardPatternEnum.ShunZi, 0x12, 0x23, 0x34, 0x15, 0x16);
+		Assert.Empty(Api.ParseCardsList(id, R(0x11, 0x12, 0x13, 0x14, 0x15), low));
+	}
+
+	[Fact]
+	public void TheLeadPlanFindsRuns()
+	{
+		ulong straight = Start(113, 2, 0x13, 0x24, 0x15, 0x36, 0x17, 0x1B);
+		CardResult lead = Api.ChooseBestOut(straight, new CardResult());
+		Assert.Equal(CardPatternEnum.ShunZi, lead.pattern);
+		Assert.Equal(new[] { 3, 4, 5, 6, 7 }, Numbers(lead.normalCards));
+		Assert.Equal(6, Api.GetCardCount(straight));
+		Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { 3, 4, 5, 6, 7 }.Select(n => Api.GetPlayerCards(straight)[n].Count));
+
+		ulong pairs = Start(114, 2, 0x13, 0x23, 0x14, 0x24, 0x15, 0x25, 0x1B);
+		lead = Api.ChooseBestOut(pairs, new CardResult());
+		Assert.Equal(CardPatternEnum.LianDui, lead.pattern);
+		Assert.Equal(new[] { 3, 3, 4, 4, 5, 5 }, Numbers(lead.normalCards));
+
+		ulong jokers = Start(115, 2, 0x5E, 0x15E, 0x6F, 0x16F);
+		Assert.Equal(CardPatternEnum.WangZha, Api.ChooseBestOut(jokers, new CardResult()).pattern);
+	}
+
+	[Fact]
+	public void TheLeadPlanFindsEveryRunOfTriples()
+	{
+		CardSeq steel = new CardSeq(CardPatternEnum.SanShun, new List<int> { 0x13, 0x23, 0x33, 0x14, 0x24, 0x34 });
+		ulong four = Start(116, 2, 0x15, 0x25, 0x35, 0x16, 0x26, 0x36, 0x17, 0x27, 0x37, 0x18, 0x28, 0x38);
+		List<int> heads = Api.SuppressEnemy(four, steel, new List<CardResult>(), 0).Select(r => Numbers(r.normalCards)[0]).ToList();
+		Assert.Contains(5, heads);
+		Assert.Contains(7, heads);
+		ulong gap = Start(117, 2, 0x15, 0x25, 0x35, 0x19, 0x29, 0x39, 0x1A, 0x2A, 0x3A);
+		CardResult nineTen = Assert.Single(Api.SuppressEnemy(gap, steel, new List<CardResult>(), 0));
+		Assert.Equal(new[] { 9, 9, 9, 10, 10, 10 }, Numbers(nineTen.normalCards));
+	}
+
+	[Fact]
+	public void PlaneKickersAndWildFill()
+	{
+		ulong id = Start(118, 2, 0x13, 0x23, 0x33, 0x14, 0x24, 0x34, 0x15, 0x25, 0x35, 0x19);
+		Assert.Contains(Api.Search(id, CardPatternEnum.PlaneAddSingle), r => Numbers(r.normalCards).SequenceEqual(new[] { 3, 4, 4, 4, 5, 5, 5, 9 }));
+
+		ulong wild = Start(119, 9, 0x13, 0x23, 0x33, 0x14, 0x24, 0x34, 0x15, 0x25, 0x35, 0x16, 0x26, 0x29);
+		CardResult plane = Assert.Single(Api.ParseCards(wild, R(0x13, 0x23, 0x33, 0x14, 0x24, 0x34, 0x15, 0x25, 0x35, 0x16, 0x26, 0x29), null));
+		Assert.Equal(CardPatternEnum.PlaneAddSingle, plane.pattern);
+		Assert.Equal(new[] { 0x29 }, plane.wildCards);
+		Assert.Single(plane.replaceCards);
+	}
+
+	[Fact]
+	public void TripleSearchesUseEachCardOnce()
+	{
+		ulong id = Start(120, 5, 0x17, 0x27, 0x37, 0x18, 0x28, 0x11, 0x21, 0x25, 0x15, 0x1C);
+		foreach (CardPatternEnum pattern in new[] { CardPatternEnum.SanDaiYi, CardPatternEnum.SanDaiEr })
+		{
+			List<CardResult> found = Api.Search(id, pattern);
+			Assert.All(found, r => Assert.Equal(r.normalCards.Count, r.normalCards.Distinct().Count()));
+			Assert.Equal(found.Count, found.Select(r => string.Join(",", r.normalCards)).Distinct().Count());
+			Assert.Contains(found, r => r.normalCards.Contains(0x11));
+		}
 	}
 }

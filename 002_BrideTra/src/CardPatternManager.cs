@@ -251,14 +251,14 @@ namespace BrideTra
 
 				CardResult cards2 = result.Clone();
 
+				List<CardResult> ss = null;
 				if (cards2.wildCards.Count > 0)
 				{
-					// Overwrites subResults, so only the last matching pattern's wildcard results
-					// survive, plus any plain matches added after.
-					subResults = patterns[index].MatchMaxWildCard(player, cards2);
+					// Fills cards2 in place; only cards2 is kept, once per pattern.
+					ss = patterns[index].MatchMaxWildCard(player, cards2);
 				}
 
-				if (subResults == null || subResults.Count == 0)
+				if (ss == null || ss.Count == 0)
 				{
 					bool bMatch = patterns[index].Check(player, cards2.normalCards);
 					if (bMatch == false) continue;

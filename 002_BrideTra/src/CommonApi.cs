@@ -52,7 +52,7 @@ namespace BrideTra
 					listCards.AddRange(value);
 					// Wildcards are never offered, so a group holding only wildcards is passed
 					// over.
-					listCards.RemoveAll(e => Object.Equals(e, tbl.WildCard));
+					listCards.RemoveAll(e => tbl.WildCard.Exists(w => Card.Equals(e, w)));
 					if (listCards.Count > 0)
 					{
 						break;
@@ -105,7 +105,7 @@ namespace BrideTra
 			Player player = InstanceClass<PlayerManager>.Instance.Find(playerId);
 			// Unlike most helpers here, this one and those below it do not check for an unknown
 			// player and fail on one.
-			return Object.Equals(player.GetTable().WildCard, card);
+			return player.GetTable().WildCard.Exists(w => Card.Equals(w, card));
 		}
 		
 		public Dictionary<int, List<int>> GetPlayerCards(ulong playerId)

@@ -187,16 +187,19 @@ namespace BrideTra
             {
 				int allAddSame = twoSameCardCount - needAdd;
 				int[] allSameArray = twoSameNumber.ToArray();
-				List<int[]> sameAddCombs = Algorithms.PermutationAndCombination<int>.GetCombination(allSameArray, allAddSame);
+				// With no pair to upgrade the one choice is the empty one; the wilds left after the
+				// upgrades are kickers of absent ranks, highest first.
+				List<int[]> sameAddCombs = allAddSame > 0 ? Algorithms.PermutationAndCombination<int>.GetCombination(allSameArray, allAddSame) : new List<int[]> { new int[0] };
 				foreach (var item in sameAddCombs)
 				{
+					List<int> addCards = item.Concat(restNumber.Take(wildCardLenth - allAddSame).Select(e => Card.Combine(0, color, e))).ToList();
 					List<int> tempList = new List<int>();
 					tempList.AddRange(result.normalCards);
-					tempList.AddRange(item);
+					tempList.AddRange(addCards);
 					if (Check(player, tempList))
 					{
 						result.replaceCards.Clear();
-						result.replaceCards.AddRange(item);
+						result.replaceCards.AddRange(addCards);
 						result.pattern = m_patternEnum;
 						CardResult tempResult1 = result.Clone();
 						tempResult.Add(tempResult1);
@@ -440,7 +443,7 @@ namespace BrideTra
 			{
 				item.pattern = m_patternEnum;
 				// Triples that belong to the current sequence must not be reused as kickers.
-				List<int> ignoreThreeSameNumbers = threeSameCardNumbers;
+				List<int> ignoreThreeSameNumbers = new List<int>(threeSameCardNumbers);
 				foreach (int normalCard in item.normalCards)
 				{
 					for (int i = 0; i < ignoreThreeSameNumbers.Count; i++)

@@ -171,7 +171,7 @@ namespace BrideTra
             int[] allWildCard = player.Cards.Keys.ToArray();
             AnalyseResult analyseResult = player.AnalyseCard(allWildCard);
             // Pairs to attach are drawn by GetCardsForSearch with a group size of 2.
-            List<List<int>> seqCards = player.GetCardsForSearch(m_seqNumberList.ToArray(), 2);
+            List<List<int>> seqCards = player.GetCardsForSearch(m_seqNumberList.Distinct().ToArray(), 2);
 
             foreach (KeyValuePair<int, List<int>> pair1 in analyseResult.threeSameCards)
             {
@@ -206,7 +206,8 @@ namespace BrideTra
                 {
                     var value2 = seqCard;
                     var key2 = Card.ParseNumber(value2[0]);
-                    if (key1.Key == key2)
+                    // The wild filler may not be in either chosen pair itself.
+                    if (key1.Key == key2 || key1.Value.Concat(value2).Contains(wildCards[0]))
                         continue;
 
                     CardResult temp = new CardResult();
@@ -231,7 +232,7 @@ namespace BrideTra
                     int number = Card.ParseNumber(singleCard);
                     // Single cards numbered 14 and above are skipped because MatchMaxWildCard
                     // refuses any hand holding 14 or 15.
-                    if (number >= 14)
+                    if (number >= 14 || key1.Value.Intersect(wildCards).Any())
                         continue;
 
                     CardResult temp = new CardResult();

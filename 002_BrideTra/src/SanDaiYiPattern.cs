@@ -171,7 +171,7 @@ namespace BrideTra
             int[] allWildCard = player.Cards.Keys.ToArray();
             AnalyseResult analyseResult =  player.AnalyseCard(allWildCard);
             // Singles to attach come from GetCardsForSearch with group size 1.
-            List<List<int>> seqCards = player.GetCardsForSearch(m_seqNumberList.ToArray(), 1);
+            List<List<int>> seqCards = player.GetCardsForSearch(m_seqNumberList.Distinct().ToArray(), 1);
 
             foreach (KeyValuePair<int, List<int>> pair1 in analyseResult.threeSameCards)
             {
@@ -202,7 +202,8 @@ namespace BrideTra
                 {
                     var value2 = seqCard;
                     var key2 = Card.ParseNumber(value2[0]);
-                    if (key1.Key == key2)
+                    // The wild filler may not be the chosen pair or single itself.
+                    if (key1.Key == key2 || key1.Value.Concat(value2).Contains(wildCards[0]))
                         continue;
 
                     CardResult temp = new CardResult();
@@ -231,7 +232,7 @@ namespace BrideTra
                     var value = seqCard;
                     // The single must differ in number from the seqCard, or two wildcards would
                     // give four of one number.
-                    if (Card.ParseNumber(singleCard) == Card.ParseNumber(value[0]))
+                    if (Card.ParseNumber(singleCard) == Card.ParseNumber(value[0]) || value.Intersect(wildCards).Any())
                         continue;
 
                     CardResult temp = new CardResult();

@@ -187,6 +187,7 @@ namespace BrideTra
 				if (m_dictCards.ContainsKey(num))
 				{
 					m_dictCards[num].Add(card);
+					m_sortCards[num].Add(card);
 					m_hashsetCards.Add(card);
 				}
 				else
@@ -222,6 +223,7 @@ namespace BrideTra
 					if (m_dictCards[num].Contains(card2))
 					{
 						m_dictCards[num].Remove(card2);
+						m_sortCards[num].Remove(card2);
 						m_hashsetCards.Remove(card2);
 
 						if (CommonApi.PrintNormalLog != null)
@@ -881,14 +883,13 @@ namespace BrideTra
 
 			foreach (KeyValuePair<int, List<int>> cardPair in cards)
 			{
-				int conSameCnt = 0, n = cardPair.Key, m = cardPair.Key;
+				int conSameCnt = 1, n = cardPair.Key, m = cardPair.Key;
 				//检查同花的数量
 				int conTHCnt = 0;
 				List<int> t = new List<int>();
 				List<int> s = new List<int>();
 				do
 				{
-					t.Clear();
 					t = cards[n];
 					n++;
 
@@ -900,7 +901,6 @@ namespace BrideTra
 						{
 							conSameCnt++;
 							m = n;
-							s.Clear();
 							s = cards[n];
 							//检查同花
 							foreach (int cardT in t)
@@ -919,7 +919,7 @@ namespace BrideTra
 							break;
 						}
 					}
-				} while (conSameCnt == 5);
+				} while (conSameCnt < 5 && cards.ContainsKey(n));
 
 				if (conSameCnt == 5)
 				{
@@ -1003,14 +1003,14 @@ namespace BrideTra
 						break;
 					}
 				}
-				while (conSameCnt == 3);
+				while (conSameCnt < 3);
 
 				if (conSameCnt == 3)
 				{
 					sanlianduiMap.Add(seqNum, sanlianduiList);
 					seqNum++;
 				}
-				sanlianduiList.Clear();
+				sanlianduiList = new List<int>();
 			}
 		}
 
@@ -1075,10 +1075,7 @@ namespace BrideTra
 					sanshunMap.Add(sanshunCnt, tmpList);
 					sanshunCnt++;
 				}
-				else
-				{
-					lastVal = 0;
-				}
+				lastVal = item;
 			}
 		}
 
@@ -1264,9 +1261,8 @@ namespace BrideTra
 				{
 					continue;
 				}
-				// After re-ranking, ParseNumber still returns the raw number, so 16 and 17 here
-				// only match if Card.ParseNumber yields those values for joker cards.
-				if (Card.ParseNumber(cardPairOfList.Value[0]) == 16)
+				// The keys are real sizes: the small jokers are 16, the big ones 17.
+				if (cardPairOfList.Key == 16)
 				{
 					if (cardPairOfList.Value.Count == 2)
 					{
@@ -1280,12 +1276,12 @@ namespace BrideTra
 						m_bestIdeaForEachNumber.Add(cardPairOfList.Key, pair1);
 					}
 				}
-				else if (Card.ParseNumber(cardPairOfList.Value[0]) == 17)
+				else if (cardPairOfList.Key == 17)
 				{
 					if (isWangZha && (cardPairOfList.Value.Count == 2))
 					{
 						//lastkey保存的是之前pair第一张大鬼第一张牌，需要重置为王对
-						KeyValuePair<List<int>, CardPatternEnum> pair1 = new KeyValuePair<List<int>, CardPatternEnum>(m_dictCards[cardPairOfList.Key - 1],CardPatternEnum.WangZha);
+						KeyValuePair<List<int>, CardPatternEnum> pair1 = new KeyValuePair<List<int>, CardPatternEnum>(rankByRealSize[cardPairOfList.Key - 1],CardPatternEnum.WangZha);
 						m_bestIdeaForEachNumber.Add(cardPairOfList.Key - 1, pair1);
 						//但是我们还有百搭 所以对应小鬼 暂时设为大鬼
 						KeyValuePair<List<int>, CardPatternEnum> pair2 = new KeyValuePair<List<int>, CardPatternEnum>(cardPairOfList.Value, CardPatternEnum.WangZha);
@@ -1310,7 +1306,7 @@ namespace BrideTra
 						else
 						{
 							//lastkey保存的是之前pair第一张大鬼第一张牌，需要重置为王对
-							KeyValuePair<List<int>, CardPatternEnum> pair4 = new KeyValuePair<List<int>, CardPatternEnum>(m_dictCards[cardPairOfList.Key - 1], CardPatternEnum.DuiZi);
+							KeyValuePair<List<int>, CardPatternEnum> pair4 = new KeyValuePair<List<int>, CardPatternEnum>(rankByRealSize[cardPairOfList.Key - 1], CardPatternEnum.DuiZi);
 							m_bestIdeaForEachNumber.Add(cardPairOfList.Key - 1, pair4);
 							//这张牌不够单牌，小鬼这张应该归为单牌，即重写键值对
 							if (cardPairOfList.Value.Count == 1)
