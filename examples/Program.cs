@@ -6,11 +6,12 @@ string[] rest = args.Length > 0 ? args[1..] : args;
 switch (part)
 {
 	case "galvetor": GalveTorExample.Run(rest); break;
+	case "bridetra": BrideTraExample.Run(rest); break;
 	case "guandan": GuanDanExample.Run(rest); break;
 	case "ver": VerExample.Run(rest); break;
 	case "wakeng": WakengExample.Run(rest); break;
 	default:
-		Console.WriteLine("usage: dotnet run --project examples -- <galvetor|guandan|ver|wakeng>");
+		Console.WriteLine("usage: dotnet run --project examples -- <galvetor|bridetra|guandan|ver|wakeng>");
 		return 1;
 }
 return 0;
