@@ -277,6 +277,40 @@ public class GuanDanPelmenixTests
 	}
 
 	[Fact]
+	public void Plan_JokersJoinNoRunAndPlayAsTheyLie()
+	{
+		List<ulong> ids = Start(out uint t, 7);
+		ulong id = ids[0];
+		int sk = 0x5E, bk = 0x6F;
+		CardSeq pairOf10 = new CardSeq(CardPatternEnum.DuiZi, new List<int> { 0x1A, 0x2A });
+
+		// The four jokers lead as one joker bomb; two small jokers alone as a pair.
+		SetHand(id, sk, 0x15E, bk, 0x16F);
+		CardResult lead = Api.ChooseBestOut(id, new CardResult());
+		Assert.Equal(4, lead.normalCards.Count);
+		Assert.True(Api.PlayCard(id, lead, null));
+		SetHand(id, sk, 0x15E);
+		lead = Api.ChooseBestOut(id, new CardResult());
+		Assert.Equal(CardPatternEnum.DuiZi, lead.pattern);
+		Assert.True(Api.PlayCard(id, lead, null));
+
+		// A joker extends no straight and no run of pairs.
+		SetHand(id, 0x1A, 0x1B, 0x1C, 0x1D, sk, 0x13);
+		Assert.Empty(Api.SuppressEnemy(id, new CardSeq(CardPatternEnum.ShunZi, new List<int> { 0x15, 0x26, 0x37, 0x48, 0x19 }), new List<CardResult>(), 0));
+		SetHand(id, 0x1C, 0x2C, 0x1D, 0x2D, sk, 0x15E, 0x13);
+		Assert.Empty(Api.SuppressEnemy(id, new CardSeq(CardPatternEnum.LianDui, new List<int> { 0x14, 0x24, 0x15, 0x25, 0x16, 0x26 }), new List<CardResult>(), 0));
+
+		// Two small jokers are a pair over 10 10, with or without a lone big joker.
+		foreach (int[] hand in new[] { new[] { sk, 0x15E, bk, 0x13 }, new[] { sk, 0x15E, 0x13 } })
+		{
+			SetHand(id, hand);
+			List<CardResult> res = Api.SuppressEnemy(id, pairOf10, new List<CardResult>(), 0);
+			Assert.Equal(new List<int> { sk, 0x15E }, res.Single().normalCards);
+			Assert.True(Api.PlayCard(id, res[0], pairOf10));
+		}
+	}
+
+	[Fact]
 	public void SuppressEnemy_OffersPlannedStraightsAndRunsOfPairs()
 	{
 		List<ulong> ids = Start(out uint t);

@@ -771,8 +771,8 @@ namespace GuanDanPelmenix
                     if (cards.ContainsKey(x))
                     {
                         // A next rank counts only if it holds one to three cards, so ranks that
-                        // could form a bomb are not broken up for a straight.
-                        if (x == y + 1 && cards[x].Count > 0 && cards[x].Count < 4)
+                        // could form a bomb are not broken up for a straight; jokers join none.
+                        if (x == y + 1 && x <= 13 && cards[x].Count > 0 && cards[x].Count < 4)
                         {
                             dismathCount++;
                             y = x;
@@ -886,8 +886,8 @@ namespace GuanDanPelmenix
                     if (cards.ContainsKey(x))
                     {
                         // Each consecutive rank must have exactly two cards to extend the pair
-                        // run.
-                        if ((x == i) && (cards[x].Count == 2 ))
+                        // run; jokers join none.
+                        if ((x == i) && x <= 13 && (cards[x].Count == 2 ))
                         {
                             singleSangLianlst.Add(x);
                             ++y;
@@ -1218,6 +1218,8 @@ namespace GuanDanPelmenix
                     if (kv.Value.Count == 2)
                     {
                         haveListLead = true;
+                        KeyValuePair<List<int>, CardPatternEnum> p = new KeyValuePair<List<int>, CardPatternEnum>(kv.Value, CardPatternEnum.DuiZi);
+                        this.m_bestIdeaForEachNumber.Add(kv.Key, p);
                     }
                     else
                     {
@@ -1231,15 +1233,12 @@ namespace GuanDanPelmenix
                 if (kv.Key == 17)
                 {
                     
-                    // Two of each joker are recorded as a joker bomb under both joker sizes.
+                    // Two of each joker are recorded as one joker bomb of all four, in place of the
+                    // small jokers' pair.
                     if (haveListLead && kv.Value.Count == 2)
                     {
-                        KeyValuePair<List<int>, CardPatternEnum> k1 = new KeyValuePair<List<int>, CardPatternEnum>(cards[((kv.Key - 1))], CardPatternEnum.WangZha);
-                        this.m_bestIdeaForEachNumber.Add((kv.Key - 1), k1);
-
-                        //present king zha
-                        KeyValuePair<List<int>, CardPatternEnum> k2 = new KeyValuePair<List<int>, CardPatternEnum>(kv.Value, CardPatternEnum.WangZha);
-                        this.m_bestIdeaForEachNumber.Add(kv.Key, k2);
+                        KeyValuePair<List<int>, CardPatternEnum> k1 = new KeyValuePair<List<int>, CardPatternEnum>(cards[((kv.Key - 1))].Concat(kv.Value).ToList(), CardPatternEnum.WangZha);
+                        this.m_bestIdeaForEachNumber[(kv.Key - 1)] = k1;
                     }
                     else if ((haveListLead == false))
                     {
@@ -1256,11 +1255,9 @@ namespace GuanDanPelmenix
                     }
                     else
                     {
-                        // With two small jokers but only one big one, both are offered as pairs.
-                        KeyValuePair<List<int>, CardPatternEnum> k1 = new KeyValuePair<List<int>, CardPatternEnum>(cards[((kv.Key - 1))], CardPatternEnum.DuiZi);
-                        this.m_bestIdeaForEachNumber.Add((kv.Key - 1), k1);
-
-                        KeyValuePair<List<int>, CardPatternEnum> k2 = new KeyValuePair<List<int>, CardPatternEnum>(kv.Value, CardPatternEnum.DuiZi);
+                        // With two small jokers but only one big one, the small jokers stay a pair
+                        // and the big one is a single.
+                        KeyValuePair<List<int>, CardPatternEnum> k2 = new KeyValuePair<List<int>, CardPatternEnum>(kv.Value, CardPatternEnum.DanPai);
                         this.m_bestIdeaForEachNumber.Add(kv.Key, k2);
 
                     }
