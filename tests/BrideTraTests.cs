@@ -350,4 +350,46 @@ public class BrideTraTests
 			Assert.Contains(found, r => r.normalCards.Contains(0x11));
 		}
 	}
+
+	[Fact]
+	public void TargetsHintsAndPlansGivePlaysPlayCardTakes()
+	{
+		// A plain selection is held to the target as a wild one is.
+		ulong id = Start(121, 6, 0x17);
+		Assert.Empty(Api.ParseCards(id, R(0x17), R(CardPatternEnum.DanPai, 0x3C)));
+
+		// Each plane hint is whole, uses a card once, and a window the wild filled keeps it.
+		id = Start(122, 12, 0x14, 0x24, 0x34, 0x15, 0x25, 0x35, 0x16, 0x36, 0x19, 0x29, 0x2C, 0x18);
+		List<CardResult> planes = Api.Search(id, CardPatternEnum.PlaneAddSingle);
+		Assert.Contains(planes, r => r.wildCards.Contains(0x2C));
+		foreach (CardResult r in planes)
+		{
+			List<int> used = r.normalCards.Concat(r.wildCards).ToList();
+			Assert.Equal(8, used.Count);
+			Assert.Equal(8, used.Distinct().Count());
+			Assert.True(Api.PlayCard(id, r, null), r.ToCardString());
+		}
+
+		// Jokers join no run; four jokers are one bomb and two small ones a pair; six of a kind
+		// is a big bomb.
+		ulong next = 123;
+		foreach (int[] hand in new[] {
+			new[] { 0x1B, 0x2C, 0x3D, 0x5E, 0x6F }, new[] { 0x1C, 0x2C, 0x1D, 0x2D, 0x5E, 0x15E },
+			new[] { 0x5E, 0x15E, 0x6F, 0x16F }, new[] { 0x5E, 0x15E }, new[] { 0x17, 0x27, 0x37, 0x47, 0x117, 0x127 } })
+		{
+			id = Start(next++, 2, hand);
+			CardResult lead = Api.ChooseBestOut(id, new CardResult());
+			Assert.True(Api.PlayCard(id, lead, null), lead.ToCardString());
+			Assert.True(hand.Length != 4 || lead.normalCards.Count == 4);
+		}
+		Assert.Equal(CardPatternEnum.DuiZi, Api.ChooseBestOut(id - 1, new CardResult()).pattern);
+		Assert.Equal(CardPatternEnum.DaZhaDan, Assert.Single(Api.ParseCards(id, R(0x17, 0x27, 0x37, 0x47, 0x117, 0x127), null)).pattern);
+		Assert.Contains(Api.Search(id, CardPatternEnum.DaZhaDan), r => r.normalCards.Count == 6);
+		List<int> six = new List<int> { 0x17, 0x27, 0x37, 0x47, 0x117, 0x127 };
+		int big = (int)CardPatternEnum.DaZhaDan, small = (int)CardPatternEnum.XiaoZhaDan;
+		Assert.True(Api.GreaterThan(2, (uint)id, big, six, small, new List<int> { 0x11, 0x21, 0x31, 0x41, 0x111 }));
+		Assert.True(Api.GreaterThan(2, (uint)id, big, six, (int)CardPatternEnum.DanPai, new List<int> { 0x11 }));
+		Assert.False(Api.GreaterThan(2, (uint)id, small, new List<int> { 0x11, 0x21, 0x31, 0x41, 0x111 }, big, six));
+		Assert.True(Api.GreaterThan(2, (uint)id, (int)CardPatternEnum.WangZha, new List<int> { 0x5E, 0x15E, 0x6F, 0x16F }, big, six));
+	}
 }

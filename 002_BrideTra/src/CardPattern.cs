@@ -51,6 +51,7 @@ namespace BrideTra
 		// 能打过自己的牌型, 只列已注册的炸弹
 		protected CardPatternEnum[] m_bombos = new CardPatternEnum[] {
 			CardPatternEnum.XiaoZhaDan,
+			CardPatternEnum.DaZhaDan,
 			CardPatternEnum.WangZha
 		};
 

@@ -24,6 +24,7 @@ namespace BrideTra
 				Add(new SanShunPattern());
 				Add(new ShunZiPattern());
 				Add(new XiaoZhaDanPattern());
+				Add(new DaZhaDanPattern());
 				Add(new WangZhaPattern());
 
 				Add(new SanDaiYiPattern());
@@ -138,7 +139,7 @@ namespace BrideTra
 					ss.Add(cards);
 				}
 				//目标
-				for (int j = cnt - 1; j >= 0; j--)
+				for (int j = ss.Count - 1; j >= 0; j--)
 				{
 					bool isGreaterThanTarget = target != null && target.pattern != CardPatternEnum.None;
 

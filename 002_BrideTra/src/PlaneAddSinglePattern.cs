@@ -483,7 +483,7 @@ namespace BrideTra
 				}
 
 				// One kicker is needed per triple in the sequence.
-				int maxSeqCount = item.normalCards.Count / 3;//飞机中三张的个数
+				int maxSeqCount = (item.normalCards.Count + item.wildCards.Count) / 3;//飞机中三张的个数
 				int addCount = 0;//需要增加的牌个数
 
 				// Kickers come from singles, with the shortfall filled by the same number of cards
@@ -504,9 +504,8 @@ namespace BrideTra
 						{
 							if (singleAddCard.Length == maxSeqCount)
 							{
-								CardResult resultTemp = new CardResult();
+								CardResult resultTemp = item.Clone();
 								resultTemp.pattern = m_patternEnum;
-								resultTemp.normalCards.AddRange(item.normalCards);
 								resultTemp.normalCards.AddRange(singleAddCard);
 								result.Add(resultTemp);
 							}
@@ -516,9 +515,8 @@ namespace BrideTra
 								{
 									foreach (int[] twoAddCard in twoAddCombs)
 									{
-										CardResult resultTemp = new CardResult();
+										CardResult resultTemp = item.Clone();
 										resultTemp.pattern = m_patternEnum;
-										resultTemp.normalCards.AddRange(item.normalCards);
 										resultTemp.normalCards.AddRange(singleAddCard);
 										resultTemp.normalCards.AddRange(twoAddCard);
 										result.Add(resultTemp);
@@ -528,9 +526,8 @@ namespace BrideTra
 								{
 									foreach (int[] sameAddCard in sameAddCombs)
 									{
-										CardResult resultTemp = new CardResult();
+										CardResult resultTemp = item.Clone();
 										resultTemp.pattern = m_patternEnum;
-										resultTemp.normalCards.AddRange(item.normalCards);
 										resultTemp.normalCards.AddRange(singleAddCard);
 										resultTemp.normalCards.AddRange(sameAddCard);
 										result.Add(resultTemp);
@@ -559,9 +556,8 @@ namespace BrideTra
 						{
 							if (twoAddCard.Length == maxSeqCount)
 							{
-								CardResult resultTemp = new CardResult();
+								CardResult resultTemp = item.Clone();
 								resultTemp.pattern = m_patternEnum;
-								resultTemp.normalCards.AddRange(item.normalCards);
 								resultTemp.normalCards.AddRange(twoAddCard);
 								result.Add(resultTemp);
 							}
@@ -573,9 +569,8 @@ namespace BrideTra
 								}
 								foreach (int[] sameAddCard in sameAddCombs)
 								{
-									CardResult resultTemp = new CardResult();
+									CardResult resultTemp = item.Clone();
 									resultTemp.pattern = m_patternEnum;
-									resultTemp.normalCards.AddRange(item.normalCards);
 									resultTemp.normalCards.AddRange(twoAddCard);
 									resultTemp.normalCards.AddRange(sameAddCard);
 									result.Add(resultTemp);
@@ -607,9 +602,8 @@ namespace BrideTra
 					// A two-triple sequence is completed by exactly one whole pair.
 					if (restCount == 0)
 					{
-						CardResult resultTemp = new CardResult();
+						CardResult resultTemp = item.Clone();
 						resultTemp.pattern = m_patternEnum;
-						resultTemp.normalCards.AddRange(item.normalCards);
 						resultTemp.normalCards.AddRange(item2.Value);
 						result.Add(resultTemp);
 						continue;
@@ -620,9 +614,8 @@ namespace BrideTra
 						{
 							foreach (int[] singleAddCard in singleAddCombs2)
 							{
-								CardResult resultTemp = new CardResult();
+								CardResult resultTemp = item.Clone();
 								resultTemp.pattern = m_patternEnum;
-								resultTemp.normalCards.AddRange(item.normalCards);
 								resultTemp.normalCards.AddRange(item2.Value);
 								resultTemp.normalCards.AddRange(singleAddCard);
 								result.Add(resultTemp);
@@ -655,9 +648,8 @@ namespace BrideTra
 								{
 									continue;
 								}
-								CardResult resultTemp = new CardResult();
+								CardResult resultTemp = item.Clone();
 								resultTemp.pattern = m_patternEnum;
-								resultTemp.normalCards.AddRange(item.normalCards);
 								resultTemp.normalCards.AddRange(item2.Value);
 								resultTemp.normalCards.AddRange(sameAddCard);
 								result.Add(resultTemp);
@@ -668,9 +660,8 @@ namespace BrideTra
 						{
 							foreach (int[] twoAddCard in twoAddCombs2)
 							{
-								CardResult resultTemp = new CardResult();
+								CardResult resultTemp = item.Clone();
 								resultTemp.pattern = m_patternEnum;
-								resultTemp.normalCards.AddRange(item.normalCards);
 								resultTemp.normalCards.AddRange(item2.Value);
 								resultTemp.normalCards.AddRange(twoAddCard);
 								result.Add(resultTemp);
@@ -689,9 +680,8 @@ namespace BrideTra
 					{
 						foreach (var item3 in restThreeSameComb)
 						{
-							CardResult resultTemp = new CardResult();
+							CardResult resultTemp = item.Clone();
 							resultTemp.pattern = m_patternEnum;
-							resultTemp.normalCards.AddRange(item.normalCards);
 							resultTemp.normalCards.AddRange(item3);
 							result.Add(resultTemp);
 						}
@@ -704,9 +694,8 @@ namespace BrideTra
 							{
 								foreach (int[] singleAddCard in singleAddCombs2)
 								{
-									CardResult resultTemp = new CardResult();
+									CardResult resultTemp = item.Clone();
 									resultTemp.pattern = m_patternEnum;
-									resultTemp.normalCards.AddRange(item.normalCards);
 									resultTemp.normalCards.AddRange(item3);
 									resultTemp.normalCards.AddRange(singleAddCard);
 									result.Add(resultTemp);
@@ -720,9 +709,8 @@ namespace BrideTra
 							{
 								foreach (int[] sameAddCard in sameAddCombs2)
 								{
-									CardResult resultTemp = new CardResult();
+									CardResult resultTemp = item.Clone();
 									resultTemp.pattern = m_patternEnum;
-									resultTemp.normalCards.AddRange(item.normalCards);
 									resultTemp.normalCards.AddRange(item3);
 									resultTemp.normalCards.AddRange(sameAddCard);
 									result.Add(resultTemp);
@@ -736,9 +724,8 @@ namespace BrideTra
 							{
 								foreach (int[] twoAddCard in twoAddCombs2)
 								{
-									CardResult resultTemp = new CardResult();
+									CardResult resultTemp = item.Clone();
 									resultTemp.pattern = m_patternEnum;
-									resultTemp.normalCards.AddRange(item.normalCards);
 									resultTemp.normalCards.AddRange(item3);
 									resultTemp.normalCards.AddRange(twoAddCard);
 									result.Add(resultTemp);
@@ -757,13 +744,14 @@ namespace BrideTra
 				}
 				foreach (int[] threeAddCard in threeAddCombs)
 				{
-					CardResult resultTemp = new CardResult();
+					CardResult resultTemp = item.Clone();
 					resultTemp.pattern = m_patternEnum;
-					resultTemp.normalCards.AddRange(item.normalCards);
 					resultTemp.normalCards.AddRange(threeAddCard);
 					result.Add(resultTemp);
 				}
 			}
+			// A window that wild cards filled may share a card with its kickers; such hints are dropped.
+			result.RemoveAll(r => r.normalCards.Concat(r.wildCards).Distinct().Count() != r.normalCards.Count + r.wildCards.Count);
 			// Reports success whenever the output holds any result, including ones that were
 			// already there before this call.
 			return result.Count > 0;

@@ -10,6 +10,7 @@ namespace BrideTra
             m_patternEnum = CardPatternEnum.XiaoZhaDan;
             m_cardCountRange = new int[] { 4, 5 };
 
+            m_bigPatternList.Add(CardPatternEnum.DaZhaDan);
             m_bigPatternList.Add(CardPatternEnum.WangZha);
         }
 

@@ -896,8 +896,8 @@ namespace BrideTra
 					if (cards.ContainsKey(n))
 					{
 						// Counts a run only over ranks holding 1 to 3 cards. A rank with 4 or more
-						// cards ends the run, so bombs are not broken up.
-						if (n == (m + 1) && cards[n].Count > 0 && cards[n].Count < 4)
+						// cards ends the run, so bombs are not broken up; a joker ends it too.
+						if (n == (m + 1) && n <= 13 && cards[n].Count > 0 && cards[n].Count < 4)
 						{
 							conSameCnt++;
 							m = n;
@@ -986,7 +986,7 @@ namespace BrideTra
 				{
 					if (cards.ContainsKey(n))
 					{
-						if (n == m && cards[n].Count == 2)
+						if (n == m && n <= 13 && cards[n].Count == 2)
 						{
 							sanlianduiList.Add(n);
 							conSameCnt++;
@@ -1266,8 +1266,10 @@ namespace BrideTra
 				{
 					if (cardPairOfList.Value.Count == 2)
 					{
-						//双王
+						//双王, 先作对子, 有两张大王时再改为王炸
 						isWangZha = true;
+						KeyValuePair<List<int>, CardPatternEnum> pair0 = new KeyValuePair<List<int>, CardPatternEnum>(cardPairOfList.Value, CardPatternEnum.DuiZi);
+						m_bestIdeaForEachNumber.Add(cardPairOfList.Key, pair0);
 					}
 					else
 					{
@@ -1280,12 +1282,9 @@ namespace BrideTra
 				{
 					if (isWangZha && (cardPairOfList.Value.Count == 2))
 					{
-						//lastkey保存的是之前pair第一张大鬼第一张牌，需要重置为王对
-						KeyValuePair<List<int>, CardPatternEnum> pair1 = new KeyValuePair<List<int>, CardPatternEnum>(rankByRealSize[cardPairOfList.Key - 1],CardPatternEnum.WangZha);
-						m_bestIdeaForEachNumber.Add(cardPairOfList.Key - 1, pair1);
-						//但是我们还有百搭 所以对应小鬼 暂时设为大鬼
-						KeyValuePair<List<int>, CardPatternEnum> pair2 = new KeyValuePair<List<int>, CardPatternEnum>(cardPairOfList.Value, CardPatternEnum.WangZha);
-						m_bestIdeaForEachNumber.Add(cardPairOfList.Key, pair2);
+						//小王的对子重置为四张王的王炸
+						KeyValuePair<List<int>, CardPatternEnum> pair1 = new KeyValuePair<List<int>, CardPatternEnum>(rankByRealSize[cardPairOfList.Key - 1].Concat(cardPairOfList.Value).ToList(), CardPatternEnum.WangZha);
+						m_bestIdeaForEachNumber[cardPairOfList.Key - 1] = pair1;
 					}
 					else
 					{
@@ -1305,10 +1304,7 @@ namespace BrideTra
 						}
 						else
 						{
-							//lastkey保存的是之前pair第一张大鬼第一张牌，需要重置为王对
-							KeyValuePair<List<int>, CardPatternEnum> pair4 = new KeyValuePair<List<int>, CardPatternEnum>(rankByRealSize[cardPairOfList.Key - 1], CardPatternEnum.DuiZi);
-							m_bestIdeaForEachNumber.Add(cardPairOfList.Key - 1, pair4);
-							//这张牌不够单牌，小鬼这张应该归为单牌，即重写键值对
+							//小王的对子已记下, 大王这张归为单牌
 							if (cardPairOfList.Value.Count == 1)
 							{
 								KeyValuePair<List<int>, CardPatternEnum> pair5 = new KeyValuePair<List<int>, CardPatternEnum>(cardPairOfList.Value, CardPatternEnum.DanPai);
