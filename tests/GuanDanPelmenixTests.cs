@@ -311,6 +311,40 @@ public class GuanDanPelmenixTests
 	}
 
 	[Fact]
+	public void Hints_FillGapsWithTheWildCardNotHeldAsAPlainCard()
+	{
+		List<ulong> ids = Start(out uint t, 3);
+		ulong id = ids[0];
+
+		// Level 3: 0x123 is the straight's 3, so only 0x23 is left to fill its 4.
+		SetHand(id, 0x11, 0x12, 0x123, 0x23, 0x15, 0x19);
+		for (int i = 0; i < 40; i++)
+		{
+			CardResult lead = Api.SelectPlayOutCards(id, new CardResult());
+			List<int> named = lead.normalCards.Concat(lead.wildCards).ToList();
+			Assert.Equal(named.Count, named.Distinct().Count());
+			Assert.True(Api.PlayCard(id, lead, null));
+		}
+
+		// Level 7: a pair of 7s holds one wild card, the other fills the triple or the run of pairs.
+		Api.StartGame(1, t, ids, 7);
+		SetHand(id, 0x127, 0x27, 0x37, 0x18, 0x138, 0x19, 0x3D, 0x2D);
+		CardSeq triple = new CardSeq(CardPatternEnum.SanDaiEr, new List<int> { 0x22, 0x32, 0x12, 0x13, 0x23 });
+		CardSeq pairs = new CardSeq(CardPatternEnum.LianDui, new List<int> { 0x12, 0x22, 0x13, 0x23, 0x14, 0x24 });
+		foreach (CardSeq last in new[] { triple, pairs })
+		{
+			List<CardResult> bigger = Api.FindBiggerList(id, last);
+			Assert.Contains(bigger, r => r.pattern == last.pattern && r.wildCards.Count == 1);
+			foreach (CardResult r in bigger)
+			{
+				List<int> named = r.normalCards.Concat(r.wildCards).ToList();
+				Assert.Equal(named.Count, named.Distinct().Count());
+				Assert.True(Api.PlayCard(id, r, last));
+			}
+		}
+	}
+
+	[Fact]
 	public void SuppressEnemy_OffersPlannedStraightsAndRunsOfPairs()
 	{
 		List<ulong> ids = Start(out uint t);

@@ -247,8 +247,9 @@ namespace GuanDanPelmenix
                     searchResult.replaceCards.AddRange(pair3.Value.replaceCards);
                     searchResult.replaceCards.AddRange(pair2.Value.replaceCards);
                     // The combined wild list may reuse the same physical wild card for both triple
-                    // and pair; CorrectWildCard reassigns them from the player's stock.
-                    player.CorrectWildCard(cards, searchResult.wildCards);
+                    // and pair; CorrectWildCard reassigns them from the wild cards not held here
+                    // as plain cards.
+                    player.CorrectWildCard(cards.FindAll(w => !searchResult.normalCards.Contains(w)), searchResult.wildCards);
                     result.Add(searchResult);
                 }
             }

@@ -509,12 +509,12 @@ namespace GuanDanPelmenix
         }
 
         /// <summary>
-        /// With two or more wild cards filling a whole gap, the chosen wild cards are overwritten
-        /// with the full wild list in its own order; with one wild card nothing changes.
+        /// When the chosen wild cards are as many as the wild cards given, they are overwritten
+        /// with that list in its own order, so each wild card is named once.
         /// </summary>
         public void CorrectWildCard(List<int> allwilds, List<int> wildlist)
         {
-            if (wildlist.Count > 1 && allwilds.Count == wildlist.Count)
+            if (allwilds.Count == wildlist.Count)
             {
                 for (Int32 i = 0; i < wildlist.Count; i++)
                 {
