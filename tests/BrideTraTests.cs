@@ -392,4 +392,51 @@ public class BrideTraTests
 		Assert.False(Api.GreaterThan(2, (uint)id, small, new List<int> { 0x11, 0x21, 0x31, 0x41, 0x111 }, big, six));
 		Assert.True(Api.GreaterThan(2, (uint)id, (int)CardPatternEnum.WangZha, new List<int> { 0x5E, 0x15E, 0x6F, 0x16F }, big, six));
 	}
+
+	[Fact]
+	public void SuggestionsFollowTheTableAndNameEachCardOnce()
+	{
+		// Suggestions weigh plays as PlayCard does: the level J stays below Q, and a bomb of 8s
+		// is below one of 2s.
+		ulong id = Start(130, 11, 0x3B, 0x14, 0x15);
+		Assert.Empty(Api.SuppressEnemy(id, new CardSeq(CardPatternEnum.DanPai, new List<int> { 0x4C }), new List<CardResult>(), 0));
+		Assert.Equal(new[] { 0x3B }, Assert.Single(Api.SuppressEnemy(id, new CardSeq(CardPatternEnum.DanPai, new List<int> { 0x1A }), new List<CardResult>(), 0)).normalCards);
+		id = Start(131, 6, 0x18, 0x28, 0x38, 0x48, 0x13);
+		Assert.Empty(Api.SuppressEnemy(id, new CardSeq(CardPatternEnum.XiaoZhaDan, new List<int> { 0x12, 0x22, 0x32, 0x42 }), new List<CardResult>(), 2));
+
+		// A wild card makes no triple of a pair of jokers.
+		id = Start(132, 11, 0x6F, 0x16F, 0x11, 0x2B, 0x14, 0x24);
+		Assert.Equal(new[] { 0x14, 0x24, 0x11, 0x2B }, Assert.Single(Api.Search(id, CardPatternEnum.SanDaiYi)).normalCards);
+		Assert.Null(Api.Search(id, CardPatternEnum.SanDaiEr));
+
+		// A plane with kickers parses with a held A, and a missing A is still the first filled.
+		ulong next = 133;
+		foreach ((int level, int[] hand, int fill) in new[] {
+			(12, new[] { 0x18, 0x28, 0x38, 0x19, 0x29, 0x2C, 0x13, 0x11 }, 0x19),
+			(5, new[] { 0x18, 0x28, 0x38, 0x19, 0x29, 0x39, 0x1A, 0x2A, 0x3A, 0x13, 0x23, 0x25 }, 0x11) })
+		{
+			id = Start(next++, level, hand);
+			CardResult plane = Assert.Single(Api.ParseCards(id, R(hand), null));
+			Assert.Equal(CardPatternEnum.PlaneAddSingle, plane.pattern);
+			Assert.Equal(new[] { fill }, plane.replaceCards);
+		}
+
+		// A run that holds one wild card as its own number fills its gap with the other.
+		id = Start(135, 9, 0x15, 0x17, 0x18, 0x129, 0x29, 0x1D);
+		List<CardResult> runs = Api.Search(id, CardPatternEnum.ShunZi);
+		Assert.Contains(runs, r => r.normalCards.Contains(0x129) && r.wildCards.SequenceEqual(new[] { 0x29 }));
+		foreach (CardResult r in runs)
+		{
+			Assert.Equal(5, r.normalCards.Concat(r.wildCards).Distinct().Count());
+			Assert.True(Api.PlayCard(id, r, null), r.ToCardString());
+		}
+
+		// A drawn lead that the parse cannot take again is given as drawn.
+		id = Start(136, 4, 0x34, 0x14, 0x124, 0x24, 0x13, 0x17);
+		for (int i = 0; i < 40; i++)
+		{
+			CardResult lead = Api.SelectPlayOutCards(id, new CardResult());
+			Assert.True(Api.PlayCard(id, lead, null));
+		}
+	}
 }

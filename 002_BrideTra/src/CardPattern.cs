@@ -355,9 +355,10 @@ namespace BrideTra
 				}
 
 				// 需要的逢人配数不超过玩家拥有的逢人配个数时, 校正逢人配并记录结果
+				// (only wild cards the window does not hold as plain cards fill its gaps)
 				if (isOk && vcount <= iwc)
 				{
-					player.CorrectWildCard(lwc, tr.wildCards);
+					player.CorrectWildCard(lwc.FindAll(w => !tr.normalCards.Contains(w)), tr.wildCards);
 					result.Add(tr);
 				}
 			}

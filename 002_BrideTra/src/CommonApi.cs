@@ -239,16 +239,21 @@ namespace BrideTra
 				return null;
 
 			// When the player reports the selection should be played as drawn, the wildcards go
-			// back in as plain cards and the hand is parsed again with no target.
+			// back in as plain cards of a copy and the copy is parsed again with no target.
 			bool bAppendOut = player.SelectPlayOutCards(ref result);
 			if (bAppendOut)
 			{
-				result.normalCards.AddRange(result.wildCards);
-				result.wildCards.Clear();
-				result.replaceCards.Clear();
-				// The parsed list returned here is discarded; result is returned as
-				// SelectPlayOutCards left it.
-				ParseCards(playerId, result, null);
+				CardResult parse = result.Clone();
+				parse.normalCards.AddRange(parse.wildCards);
+				parse.wildCards.Clear();
+				parse.replaceCards.Clear();
+				// The last play the parse finds is given; where it finds none, the play stays as
+				// it was drawn.
+				List<CardResult> plays = ParseCards(playerId, parse, null);
+				if (plays != null && plays.Count > 0)
+				{
+					result = plays[plays.Count - 1];
+				}
 			}
 
 			return result;

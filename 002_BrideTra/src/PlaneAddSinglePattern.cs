@@ -148,8 +148,8 @@ namespace BrideTra
 			}
 			List<int> restNumber = new List<int>();
 			// Walks the sequence ranks from highest to lowest, so restNumber lists the missing
-			// ranks highest first.
-			for (int i = m_seqNumberList.Count - 1; i >= 0; i--)
+			// ranks highest first; the A is read once, above K, and not again below 2.
+			for (int i = m_seqNumberList.Count - 1; i > 0; i--)
 			{
 				if (!numberList.ContainsKey(m_seqNumberList[i]))
 				{

@@ -206,8 +206,9 @@ namespace BrideTra
                 {
                     var value2 = seqCard;
                     var key2 = Card.ParseNumber(value2[0]);
-                    // The wild filler may not be in either chosen pair itself.
-                    if (key1.Key == key2 || key1.Value.Concat(value2).Contains(wildCards[0]))
+                    // The wild filler may not be in either chosen pair itself, and no wild card
+                    // makes a pair of jokers a triple.
+                    if (key1.Key == key2 || key1.Key >= 14 || key1.Value.Concat(value2).Contains(wildCards[0]))
                         continue;
 
                     CardResult temp = new CardResult();
@@ -230,9 +231,9 @@ namespace BrideTra
                 foreach (int singleCard in analyseResult.singleCards)
                 {
                     int number = Card.ParseNumber(singleCard);
-                    // Single cards numbered 14 and above are skipped because MatchMaxWildCard
-                    // refuses any hand holding 14 or 15.
-                    if (number >= 14 || key1.Value.Intersect(wildCards).Any())
+                    // Jokers, single or paired, are skipped because MatchMaxWildCard refuses any
+                    // hand holding 14 or 15.
+                    if (number >= 14 || key1.Key >= 14 || key1.Value.Intersect(wildCards).Any())
                         continue;
 
                     CardResult temp = new CardResult();

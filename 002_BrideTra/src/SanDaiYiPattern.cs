@@ -202,8 +202,9 @@ namespace BrideTra
                 {
                     var value2 = seqCard;
                     var key2 = Card.ParseNumber(value2[0]);
-                    // The wild filler may not be the chosen pair or single itself.
-                    if (key1.Key == key2 || key1.Value.Concat(value2).Contains(wildCards[0]))
+                    // The wild filler may not be the chosen pair or single itself, and no wild
+                    // card makes a pair of jokers a triple.
+                    if (key1.Key == key2 || key1.Key >= 14 || key1.Value.Concat(value2).Contains(wildCards[0]))
                         continue;
 
                     CardResult temp = new CardResult();

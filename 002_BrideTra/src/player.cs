@@ -545,9 +545,9 @@ namespace BrideTra
 		//对ret[1]的值使用非百搭牌进行替换
 		public void CorrectWildCard(List<int> allwilds, List<int> wildlist)
 		{
-			// Only runs when more than one wild is used and the count equals all the wilds held.
-			// In that case it overwrites the list with the held wild cards in order.
-			if (wildlist.Count > 1 && allwilds.Count == wildlist.Count)
+			// Only runs when the wilds used are as many as the wilds given. In that case it
+			// overwrites the list with the given wild cards in order, so each is named once.
+			if (allwilds.Count == wildlist.Count)
 			{
 				for (int i = 0; i < wildlist.Count; i++)
 				{
@@ -1540,32 +1540,17 @@ namespace BrideTra
 			{
 				if (itr.Value.Value == lastCardSeq.pattern)
 				{
-					//计算上家牌型值大小 wild不替代，便于比较
-					int num = 0;
-					CatchRealSizeOfNumber(Card.ParseNumber(lastCardSeq.listCards[0]), ref num);
-
 					CardResult temp = new CardResult();
 					temp.normalCards = new List<int>(itr.Value.Key);//第一个值为数列
 					temp.pattern = itr.Value.Value;
-					
-					//big
-					if ((int)itr.Value.Value >= 13)
+
+					// Compared as PlayCard compares, by the table's rank order, not the plan's.
+					CardResult compare = new CardResult();
+					compare.normalCards = lastCardSeq.listCards;
+					compare.pattern = lastCardSeq.pattern;
+					if (m_table.GreaterThan(temp, compare) == true)
 					{
-						CardResult compare = new CardResult();
-						compare.normalCards = lastCardSeq.listCards;
-						compare.pattern = lastCardSeq.pattern;
-						if (m_table.GreaterThan(temp, compare) == true)
-						{
-							result.Add(temp);
-						}
-					}
-					//small
-					else
-					{
-						if (itr.Key > num)
-						{
-							result.Add(temp);
-						}
+						result.Add(temp);
 					}
 				}
 			}
@@ -1587,13 +1572,13 @@ namespace BrideTra
 							bool needPry = false;
 							// Any non-bomb pattern, with enum value below 13, can be answered with
 							// a four-card bomb. A bomb only answers a four-card XiaoZhaDan of
-							// lower raw number.
+							// lower rank in the table's order.
 							if ((int)lastCardSeq.pattern < 13)
 							{
 								needPry = true;
 							}
 							//炸弹对炸比较
-							else if ((lastCardSeq.pattern == CardPatternEnum.XiaoZhaDan) && (lastCardSeq.listCards.Count == 4) && (kv.Key > Card.ParseNumber(lastCardSeq.listCards[0])))
+							else if ((lastCardSeq.pattern == CardPatternEnum.XiaoZhaDan) && (lastCardSeq.listCards.Count == 4) && (m_table.Benchmark.IndexOf(kv.Key) > m_table.Benchmark.IndexOf(Card.ParseNumber(lastCardSeq.listCards[0]))))
 							{
 								needPry = true;
 							}
