@@ -16,7 +16,7 @@ static class VerExample
 		doc.Load(file);
 		Dictionary<string, string> list = Versioner.GetVersionList(doc);
 		foreach (KeyValuePair<string, string> pair in list)
-			Console.WriteLine(pair.Key + " " + pair.Value);
+			Console.WriteLine(pair.Value + " " + pair.Key);
 		Console.WriteLine(list.Count + " files");
 	}
 }

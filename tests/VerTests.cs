@@ -14,6 +14,7 @@ public class VerTests
 		Directory.CreateDirectory(Path.Combine(root, "sub"));
 		File.WriteAllText(Path.Combine(root, "b.txt"), "bee");
 		File.WriteAllText(Path.Combine(root, "sub", "a.txt"), "ay");
+		File.WriteAllText(Path.Combine(root, "sub", "c.txt"), "ay");
 		return root;
 	}
 
@@ -25,16 +26,18 @@ public class VerTests
 
 		string b = Versioner.RegularPath(Path.Combine(root, "b.txt"));
 		string a = Versioner.RegularPath(Path.Combine(root, "sub", "a.txt"));
-		Assert.Equal(new[] { b, a }, list.Values.ToArray());
-		Assert.Equal(Versioner.Md5File(a), list.First(p => p.Value == a).Key);
-		Assert.All(list.Keys, k => Assert.Equal(k.ToUpperInvariant(), k));
+		string c = Versioner.RegularPath(Path.Combine(root, "sub", "c.txt"));
+		Assert.Equal(new[] { b, a, c }, list.Keys.ToArray());
+		Assert.Equal(Versioner.Md5File(a), list[a]);
+		Assert.Equal(list[a], list[c]);
+		Assert.All(list.Values, k => Assert.Equal(k.ToUpperInvariant(), k));
 
 		string file = Path.Combine(root, "version.xml");
 		Versioner.MakeVersionFile(list, file);
 		byte[] bytes = File.ReadAllBytes(file);
 		Assert.Equal((byte)'<', bytes[0]);
 		string text = Encoding.UTF8.GetString(bytes);
-		Assert.Contains("\n  <Version Hash=\"" + list.Keys.First() + "\" File=\"" + b + "\" />", text);
+		Assert.Contains("\n  <Version Hash=\"" + list[b] + "\" File=\"" + b + "\" />", text);
 	}
 
 	[Fact]
@@ -50,7 +53,7 @@ public class VerTests
 		Assert.Equal(list, Versioner.GetVersionList(doc));
 
 		doc.LoadXml("<Root><Version Hash=\"ab12\" File=\"x/y\"/><Other Hash=\"cd\" File=\"z\"/></Root>");
-		Assert.Equal(new Dictionary<string, string> { { "AB12", "x/y" } }, Versioner.GetVersionList(doc));
+		Assert.Equal(new Dictionary<string, string> { { "x/y", "AB12" } }, Versioner.GetVersionList(doc));
 	}
 
 	[Fact]

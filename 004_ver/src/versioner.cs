@@ -34,10 +34,9 @@ namespace ver
                 // returned.
                 string f1 = RegularPath(f);
                 string hash = Md5File(f1);
-                // The dictionary is keyed by hash, so two files with identical content give the
-                // same key, and Dictionary.Add throws ArgumentException on the second one.
+                // The dictionary is keyed by path, so two files with identical content both stay.
                 if (hash != null)
-                    verList.Add(hash, f1);
+                    verList.Add(f1, hash);
             }
 
             return verList;
@@ -55,8 +54,8 @@ namespace ver
 
             foreach (KeyValuePair<string, string> pair in verList)
             {
-                string fhash = pair.Key;
-                string f1 = pair.Value;
+                string fhash = pair.Value;
+                string f1 = pair.Key;
 
                 XmlElement ele = doc.CreateElement("Version");
 
@@ -109,7 +108,7 @@ namespace ver
                 string fhash = ele.GetAttribute("Hash").ToUpper();
                 string fpath = ele.GetAttribute("File");
                 if (fhash != null && fpath != null)
-                    verList.Add(fhash, fpath);
+                    verList.Add(fpath, fhash);
             }
 
             return verList;
