@@ -461,6 +461,17 @@ public class GuanDanPelmenixTests
 	}
 
 	[Fact]
+	public void WildCheck_OnlyTheLevelHeartIsWild()
+	{
+		// Combine(uint, ...) sets bit 28 and the fold flag; level 5.
+		uint heart = (uint)Card.Combine(1u, (int)CardColor.HongTao, 5);
+		Assert.True(Card.IsWildHeart(heart, 5));
+		Assert.True(Card.IsWildCard(heart, 5));
+		Assert.False(Card.IsWildCard((uint)Card.Combine(0u, (int)CardColor.HeiTao, 5), 5));
+		Assert.False(Card.IsWildCard((uint)Card.Combine(0u, (int)CardColor.HongTao, 6), 5));
+	}
+
+	[Fact]
 	public void CardCodec_AndPermutationAndCombination()
 	{
 		int c = Card.Combine(1, 5, 14);

@@ -52,14 +52,14 @@ namespace GuanDanPelmenix
 
         public static bool IsWildCard(uint card, int levelNumber)
         {
-            return (IsKing(card) || Card.ParseNumber((int)card) == levelNumber || IsWildHeart(card, levelNumber));
+            return (IsKing(card) || IsWildHeart(card, levelNumber));
         }
 
         public static bool IsWildHeart(uint card, int levelNumber)
         {
-            // This compares the whole value against (HongTao << 12 | level), with no bit 28 set. A
-            // value built by Combine therefore never matches it.
-            return (((int)(CardColor.HongTao) << 12 | levelNumber) == card);
+            // Only the color and number bits are compared against (HongTao << 12 | level), so bit
+            // 28 and the fold flag that Combine sets do not matter.
+            return (((int)(CardColor.HongTao) << 12 | levelNumber) == (card & 0xF00F));
         }
     }
 
