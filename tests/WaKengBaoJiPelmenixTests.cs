@@ -188,6 +188,21 @@ public class WaKengBaoJiPelmenixTests
 	}
 
 	[Fact]
+	public void SwapSeat_OnAFinishedTableWithItsSeatsEmpty()
+	{
+		// Table.cs SwapSeat: the finished table has cleared its seats; the swap renumbers only held seats
+		ServerApi sv = ServerApi.Instance;
+		List<ulong> ids = new List<ulong> { 2701, 2702, 2703 };
+		Assert.True(sv.StartGame(1, 0, ids, 2));
+		bool finish = false;
+		sv.OnPlayCardSuccessfully(ids[0], 1, sv.GetPlayerCardList(ids[0]), new Dictionary<ulong, int>(), ref finish);
+		Assert.True(finish);
+		sv.SwapSeat(1, 0, 0, 2);
+		Assert.True(sv.StartGame(1, 0, ids, 2));
+		Assert.Equal(16, sv.GetCardCount(ids[2]));
+	}
+
+	[Fact]
 	public void J8_GreaterThan_RanksThreeOverTwoOverAceAndBombs()
 	{
 		Hand(1801, C(1, 4));

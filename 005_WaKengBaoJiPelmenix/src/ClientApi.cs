@@ -29,7 +29,7 @@ namespace WaKengBaoJiPelmenix
             if (tbl == null)
             {
                 tbl = new Table();
-                tbl.RoomIndex = 0;
+                tbl.RoomIndex = roomId;
                 tbl.TblIndex = tableId;
                 InstanceClass<TableManager>.Instance.Add(hash, tbl);
                 

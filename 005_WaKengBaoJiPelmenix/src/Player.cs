@@ -594,7 +594,7 @@ namespace WaKengBaoJiPelmenix
 		/// <summary>
 		/// Expects cards with equal numbers to sit next to each other, because runs are counted
 		/// only forward from i. For example, 5,5,5,7 gives one triple of 5 and a single 7. A number
-		/// already recorded as a pair or triple is skipped when it is met again.
+		/// already recorded as a pair, triple or four is skipped when it is met again.
 		/// </summary>
 		public static AnalyseResult AnalyseCard(List<int> cards)
 		{
@@ -615,6 +615,10 @@ namespace WaKengBaoJiPelmenix
 					continue;
 				}
 				if (result.threeSameCards.ContainsKey(number))
+				{
+					continue;
+				}
+				if (result.fourSameCards.ContainsKey(number))
 				{
 					continue;
 				}

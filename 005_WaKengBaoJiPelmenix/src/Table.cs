@@ -258,7 +258,8 @@ namespace WaKengBaoJiPelmenix
             m_payersInGame[to] = tmp;
             for (int i = 0; i < m_payersInGame.Length; ++i)
             {
-                m_payersInGame[i].SeatId = i;
+                if (m_payersInGame[i] != null)
+                    m_payersInGame[i].SeatId = i;
             }
         }
 
