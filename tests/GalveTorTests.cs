@@ -132,6 +132,23 @@ public class GalveTorTests
 	}
 
 	[Fact]
+	public void Search_OffersEveryTwoSideGroupsOnce()
+	{
+		// 7777 with singles 3 5 9, pairs 88 10 10 JJ and triples QQQ KKK AAA
+		Player p = Deal(901, 1, 3, 0x17, 0x27, 0x37, 0x47, 0x13, 0x15, 0x19, 0x18, 0x28, 0x1A, 0x2A, 0x1B, 0x2B,
+			0x1C, 0x2C, 0x3C, 0x1D, 0x2D, 0x3D, 0x11, 0x21, 0x31);
+		// Any two of the nine side groups, or any two of the six pairs and triples.
+		foreach ((CardPattern pattern, int count) in new (CardPattern, int)[] { (new SiDaiErDanPattern(), 36), (new SiDaiErDuiPattern(), 15) })
+		{
+			List<CardResult> found = new List<CardResult>();
+			Assert.True(pattern.Search(p, found));
+			Assert.All(found, r => Assert.True(pattern.Check(p, r.normalCards) && r.normalCards.Distinct().Count() == r.normalCards.Count));
+			Assert.Equal(count, found.Select(r => string.Join(",", r.normalCards.Skip(4).Select(c => c & 0x0F).Distinct().OrderBy(n => n))).Distinct().Count());
+			Assert.Equal(count, found.Count);
+		}
+	}
+
+	[Fact]
 	public void J6_MatchMaxWildCard_FillsTheBombNumber()
 	{
 		Player p = Deal(601, 1, 0);

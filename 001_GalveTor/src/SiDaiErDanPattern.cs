@@ -127,11 +127,11 @@ namespace GalveTor
                 {
                     foreach (int s2 in analyseResult.singleCards)
                     {
-                        // Checked before the same-card skip. Once s1 has been recorded as a
-                        // partner, the inner loop for it stops at once.
-                        if (dic.ContainsKey(s1))
+                        // Checked before the same-card skip. A partner already recorded as a
+                        // first card was paired with s1 then, so it is passed over.
+                        if (dic.ContainsKey(s2))
                         {
-                            break;
+                            continue;
                         }
 
                         if (s1 == s2)
@@ -142,7 +142,7 @@ namespace GalveTor
                         {
                             // The key is the card value itself, because singles are plain ints
                             // rather than grouped entries.
-                            dic[s2] = 1;
+                            dic[s1] = 1;
                             var node = new CardResult();
                             node.pattern = m_patternEnum;
                             node.normalCards.AddRange(f.Value);
@@ -184,11 +184,11 @@ namespace GalveTor
                     foreach (var t2 in analyseResult.twoSameCards)
                     {
                         var kv2 = t2;
-                        // Same early stop as with singles, but keyed on the pair's number. Each
-                        // chosen pair contributes only its first card.
-                        if (dic1.ContainsKey(kv1.Key))
+                        // Same skip as with singles, but keyed on the pair's number. Each chosen
+                        // pair contributes only its first card.
+                        if (dic1.ContainsKey(kv2.Key))
                         {
-                            break;
+                            continue;
                         }
 
                         if (kv1.Key == kv2.Key)
@@ -197,7 +197,7 @@ namespace GalveTor
                         }
                         else
                         {
-                            dic1[kv2.Key] = 1;
+                            dic1[kv1.Key] = 1;
                             var node = new CardResult();
                             node.pattern = m_patternEnum;
                             node.normalCards.AddRange(f.Value);
@@ -223,22 +223,22 @@ namespace GalveTor
                 foreach (var t1 in analyseResult.threeSameCards)
                 {
                     var kv1 = t1;
-                    // Triples already used as a partner are skipped as the first attachment. Each
-                    // triple gives only its first card.
-                    if (dic2.ContainsKey(kv1.Key))
-                    {
-                        continue;
-                    }
                     foreach (var t2 in analyseResult.threeSameCards)
                     {
                         var kv2 = t2;
+                        // Triples already used as the first attachment are skipped as a partner.
+                        // Each triple gives only its first card.
+                        if (dic2.ContainsKey(kv2.Key))
+                        {
+                            continue;
+                        }
                         if (kv1.Key == kv2.Key)
                         {
                             continue;
                         }
                         else
                         {
-                            dic2[kv2.Key] = 1;
+                            dic2[kv1.Key] = 1;
                             var node = new CardResult();
                             node.pattern = m_patternEnum;
                             node.normalCards.AddRange(f.Value);

@@ -129,11 +129,11 @@ namespace GalveTor
                     foreach (var t2 in analyseResult.twoSameCards)
                     {
                         var kv2 = t2;
-                        // Checked before the same-key skip. If kv1 was already recorded as
-                        // someone's partner, this inner loop stops immediately.
-                        if (dic.ContainsKey(kv1.Key))
+                        // Checked before the same-key skip. A pair already recorded as a first
+                        // pair was combined with kv1 then, so it is passed over.
+                        if (dic.ContainsKey(kv2.Key))
                         {
-                            break;
+                            continue;
                         }
 
                         if (kv1.Key == kv2.Key)
@@ -143,7 +143,7 @@ namespace GalveTor
                         else
                         {
 
-                            dic[kv2.Key] = 1;
+                            dic[kv1.Key] = 1;
                             var node = new CardResult();
                             node.pattern = m_patternEnum;
                             node.normalCards.AddRange(f.Value);
@@ -172,25 +172,25 @@ namespace GalveTor
                 foreach (var t1 in analyseResult.threeSameCards)
                 {
                     var kv1 = t1;
-                    // Triples already recorded as a partner of an earlier triple are skipped as
-                    // the first attachment.
-                    if (dic1.ContainsKey(kv1.Key))
-                    {
-                        continue;
-                    }
-
                     foreach (var t2 in analyseResult.threeSameCards)
                     {
                         var kv2 = t2;
+                        // Triples already recorded as the first attachment are skipped as a
+                        // partner.
+                        if (dic1.ContainsKey(kv2.Key))
+                        {
+                            continue;
+                        }
+
                         if (kv1.Key == kv2.Key)
                         {
                             continue;
                         }
                         else
                         {
-                            // Every partner key is recorded here, so later outer triples with that
-                            // key are skipped.
-                            dic1[kv2.Key] = 1;
+                            // The first triple's key is recorded here, so later outer triples do
+                            // not take it as a partner again.
+                            dic1[kv1.Key] = 1;
                             var node = new CardResult();
                             node.pattern = m_patternEnum;
                             node.normalCards.AddRange(f.Value);
