@@ -439,4 +439,32 @@ public class BrideTraTests
 			Assert.True(Api.PlayCard(id, lead, null));
 		}
 	}
+
+	[Fact]
+	public void FourWithTwoOffersEveryPairOfSidesAndParsesGivePlays()
+	{
+		// 7777 with singles 3 5 9, pairs 88 10 10 JJ and triples QQQ KKK AAA: any two of the nine
+		// side groups, or any two of the six pairs and triples, each once.
+		ulong id = Start(180, 2, 0x17, 0x27, 0x37, 0x47, 0x13, 0x15, 0x19, 0x18, 0x28, 0x1A, 0x2A, 0x1B, 0x2B,
+			0x1C, 0x2C, 0x3C, 0x1D, 0x2D, 0x3D, 0x11, 0x21, 0x31);
+		foreach ((CardPatternEnum pattern, int count) in new[] { (CardPatternEnum.SiDaiErDan, 36), (CardPatternEnum.SiDaiErDui, 15) })
+		{
+			List<CardResult> found = Api.Search(id, pattern);
+			Assert.Equal(count, found.Select(r => string.Join(",", Numbers(r.normalCards))).Distinct().Count());
+			Assert.Equal(count, found.Count);
+			Assert.All(found, r => Assert.True(r.normalCards.Distinct().Count() == r.normalCards.Count && Api.PlayCard(id, r, null)));
+		}
+
+		// Three 7s, a 3 and both wild 9s: one wild completes the four, the other is a side card.
+		id = Start(181, 9, 0x17, 0x27, 0x37, 0x13, 0x29, 0x129);
+		CardResult four = Assert.Single(Api.ParseCards(id, R(0x17, 0x27, 0x37, 0x13, 0x29, 0x129), null));
+		Assert.Equal(CardPatternEnum.SiDaiErDan, four.pattern);
+		Assert.True(Api.PlayCard(id, four, null), four.ToCardString());
+
+		// 666 777 JJ and both wilds: the wilds make a pair, and no plane leaves them unplaced.
+		int[] plane = { 0x16, 0x26, 0x36, 0x17, 0x27, 0x37, 0x1B, 0x2B, 0x29, 0x129 };
+		id = Start(182, 9, plane);
+		CardResult two = Assert.Single(Api.ParseCardsList(id, R(plane), null));
+		Assert.True(two.pattern == CardPatternEnum.PlaneAddTwo && Api.PlayCard(id, two, null), two.ToCardString());
+	}
 }

@@ -133,10 +133,10 @@ namespace BrideTra
 				int cnt = ss.Count;
 				if (!(cnt > 0))
 				{
-					// A plain match without wildcards is recorded as the clone itself with the
-					// pattern set.
+					// A plain match without wildcards is recorded as a copy of the clone with the
+					// pattern set, so each matching pattern keeps its own result.
 					cards.pattern = patterns[index].Pattern;
-					ss.Add(cards);
+					ss.Add(cards.Clone());
 				}
 				//目标
 				for (int j = ss.Count - 1; j >= 0; j--)
@@ -259,9 +259,11 @@ namespace BrideTra
 					ss = patterns[index].MatchMaxWildCard(player, cards2);
 				}
 
+				// With wildcards, a pattern that yields no substitution is skipped; without
+				// wildcards, the plain cards must pass Check.
 				if (ss == null || ss.Count == 0)
 				{
-					bool bMatch = patterns[index].Check(player, cards2.normalCards);
+					bool bMatch = cards2.wildCards.Count == 0 && patterns[index].Check(player, cards2.normalCards);
 					if (bMatch == false) continue;
 				}
 

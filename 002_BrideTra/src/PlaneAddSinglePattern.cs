@@ -289,10 +289,14 @@ namespace BrideTra
 					List<int> tempList = new List<int>();
 					tempList.AddRange(result.normalCards);
 					tempList.AddRange(replaceCards);
+					List<int> thisAddCards = new List<int>();
 					int card1 = Card.Combine(0, color, item1);
 					tempList.Add(card1);
 					tempList.Add(card1); ;
 					tempList.Add(card1); ;
+					thisAddCards.Add(card1);
+					thisAddCards.Add(card1);
+					thisAddCards.Add(card1);
 					foreach (var item2 in restNumber)
 					{
 						if (item1 == item2)
@@ -301,13 +305,14 @@ namespace BrideTra
 						}
 						int card2 = Card.Combine(0, color, item2);
 						tempList.Add(card2); ;
+						thisAddCards.Add(card2);
 						break;
 					}
 					if (Check(player, tempList))
 					{
 						result.replaceCards.Clear();
 						result.replaceCards.AddRange(replaceCards);
-						result.replaceCards.Add(card1);
+						result.replaceCards.AddRange(thisAddCards);
 						result.pattern = m_patternEnum;
 						CardResult tempResult1 = result.Clone();
 						tempResult.Add(tempResult1);
@@ -341,8 +346,9 @@ namespace BrideTra
 					thisAddCards.Add(card1);
 					thisAddCards.Add(card1);
 					rest -= 2;
-					// Absent ranks are consumed from the front as wilds are placed as kickers.
-					var restNumber2 = restNumber;
+					// Absent ranks are consumed from the front of a copy as wilds are placed as
+					// kickers, so each pass starts from the highest absent rank.
+					var restNumber2 = new List<int>(restNumber);
 					while (rest > 0)
 					{
 						int card2 = Card.Combine(0, color, restNumber2[0]);
@@ -724,6 +730,11 @@ namespace BrideTra
 							{
 								foreach (int[] twoAddCard in twoAddCombs2)
 								{
+									// The spare triple already gives two kickers, so it gives no third.
+									if (twoAddCard.Contains(item2[0]))
+									{
+										continue;
+									}
 									CardResult resultTemp = item.Clone();
 									resultTemp.pattern = m_patternEnum;
 									resultTemp.normalCards.AddRange(item3);

@@ -203,7 +203,9 @@ namespace BrideTra
             }
             else if (result.wildCards.Count == 2)
             {
-                int card1 = 0;
+                // A number held three times takes the first wildcard, which completes the four.
+                int three = sorted.IndexOfValue(3);
+                int card1 = three >= 0 ? Card.Combine(CardColorEnum.None, color, sorted.Keys[three]) : 0;
                 int card2 = 0;
                 // 从大到小替换，取首先匹配成功的两张牌
                 for (int i = m_seqNumberList.Count - 1; i >= 0; i--)
@@ -272,19 +274,19 @@ namespace BrideTra
                         {
                             continue;
                         }
-                        // dict records cards already used as the second card. Once card1 has
-                        // appeared there, its pairings were already produced in reverse order, so
-                        // the inner loop stops to avoid adding the same two cards twice.
-                        if (dict.ContainsKey(card1))
+                        // dict records cards already used as the first card. Once card2 has
+                        // appeared there, its pairing with card1 was already produced in reverse
+                        // order, so it is passed over to avoid adding the same two cards twice.
+                        if (dict.ContainsKey(card2))
                         {
-                            break;
+                            continue;
                         }
                         // A card cannot be paired with itself.
                         if (card1 == card2)
                         {
                             continue;
                         }
-                        dict[card2] = 1;
+                        dict[card1] = 1;
                         cr = new CardResult();
                         cr.pattern = m_patternEnum;
                         cr.normalCards.AddRange(pair.Value);
@@ -321,15 +323,15 @@ namespace BrideTra
                     {
                         // Same duplicate guard as for the singles, keyed by pair number, so each
                         // unordered pair of pairs is added once.
-                        if (dict1.ContainsKey(pair1.Key))
+                        if (dict1.ContainsKey(pair2.Key))
                         {
-                            break;
+                            continue;
                         }
                         if (pair1.Key == pair2.Key)
                         {
                             continue;
                         }
-                        dict1[pair2.Key] = 1;
+                        dict1[pair1.Key] = 1;
                         cr = new CardResult();
                         cr.pattern = m_patternEnum;
                         cr.normalCards.AddRange(pair.Value);
@@ -352,19 +354,19 @@ namespace BrideTra
                 Dictionary<int, int> dict2 = new Dictionary<int, int>();
                 foreach (KeyValuePair<int, List<int>> pair1 in ar.threeSameCards)
                 {
-                    // A triple number already used as a second side is skipped here, so each
-                    // unordered pair of triples is added once.
-                    if (dict2.ContainsKey(pair1.Key))
-                    {
-                        continue;
-                    }
                     foreach (KeyValuePair<int, List<int>> pair2 in ar.threeSameCards)
                     {
+                        // A triple number already used as a first side is skipped here, so each
+                        // unordered pair of triples is added once.
+                        if (dict2.ContainsKey(pair2.Key))
+                        {
+                            continue;
+                        }
                         if (pair1.Key == pair2.Key)
                         {
                             continue;
                         }
-                        dict2[pair2.Key] = 1;
+                        dict2[pair1.Key] = 1;
                         cr = new CardResult();
                         cr.pattern = m_patternEnum;
                         cr.normalCards.AddRange(pair.Value);

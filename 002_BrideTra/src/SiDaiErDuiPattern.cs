@@ -185,11 +185,12 @@ namespace BrideTra
                 while (nonComboTwoCardsCount > 0)
                 {
                     // Each outer pass adds one pair of the highest number not yet in the normal
-                    // cards; sortList is not updated, so repeated passes pick the same number.
+                    // cards; the number then goes into sortList, so the next pass picks another.
                     for (int i = m_seqNumberList.Count - 1; i >= 0; --i)
                     {
                         if (!sortList.ContainsKey(m_seqNumberList[i]))
                         {
+                            sortList[m_seqNumberList[i]] = 2;
                             --nonComboTwoCardsCount;
                             int temp = Card.Combine(0, patternColor, m_seqNumberList[i]);
                             matchCards.Add(temp);
@@ -223,7 +224,7 @@ namespace BrideTra
 
             foreach ( KeyValuePair<int, List<int>> pair in analyseResult.fourSameCards)
             {
-                // already records second-pair numbers so each unordered pair of pairs is listed
+                // already records first-pair numbers so each unordered pair of pairs is listed
                 // once rather than in both orders.
                 Dictionary<int, int> already = new Dictionary<int, int>();
                 foreach (KeyValuePair<int, List<int>> pair1 in analyseResult.twoSameCards)
@@ -232,14 +233,14 @@ namespace BrideTra
                     foreach (KeyValuePair<int, List<int>> pair2 in analyseResult.twoSameCards)
                     {
                         var key2 = pair2;
-                        // Once key1 has served as a second pair, pairing it again would repeat an
-                        // earlier combination, so the inner loop stops.
-                        if (already.ContainsKey(key1.Key))
-                            break;
+                        // Once key2 has served as a first pair, pairing it with key1 again would
+                        // repeat an earlier combination, so it is passed over.
+                        if (already.ContainsKey(key2.Key))
+                            continue;
                         if (key1.Key == key2.Key)
                             continue;
 
-                        already[key2.Key] = 1;
+                        already[key1.Key] = 1;
                         CardResult temp = new CardResult();
                         temp.pattern = m_patternEnum;
                         temp.normalCards.AddRange(pair.Value);
@@ -265,17 +266,17 @@ namespace BrideTra
                 foreach (KeyValuePair<int, List<int>> pair1 in analyseResult.threeSameCards)
                 {
                     var key1 = pair1;
-                    // already2 does the same for pairs taken from two triples, so (A,B) is added
-                    // but not (B,A).
-                    if (already2.ContainsKey(key1.Key))
-                        continue;
                     foreach (KeyValuePair<int, List<int>> pair2 in analyseResult.threeSameCards)
                     {
                         var key2 = pair2;
+                        // already2 does the same for pairs taken from two triples, so (A,B) is
+                        // added but not (B,A).
+                        if (already2.ContainsKey(key2.Key))
+                            continue;
                         if (key1.Key == key2.Key)
                             continue;
 
-                        already2[key2.Key] = 1;
+                        already2[key1.Key] = 1;
                         CardResult temp3 = new CardResult();
                         temp3.pattern = m_patternEnum;
                         temp3.normalCards.AddRange(pair.Value);
