@@ -439,4 +439,12 @@ public class BrideTraTests
 			Assert.True(Api.PlayCard(id, lead, null));
 		}
 	}
+
+	[Fact]
+	public void TheLeadPlanKeepsALevel2ForLast()
+	{
+		// The plan ranks the level number above the jokers, a level 2 as any other.
+		ulong id = Start(170, 2, 0x12, 0x5E);
+		Assert.Equal(new[] { 0x5E }, Api.ChooseBestOut(id, new CardResult()).normalCards);
+	}
 }

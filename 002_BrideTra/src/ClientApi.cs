@@ -19,14 +19,14 @@ namespace BrideTra
 		public bool StartGame(uint roomId, uint tableId, int seatId, ulong playerId, int levelCard, List<int> cards)
 		{
 
-			// New tables get room index 0 and the raw table id; an existing table is only
+			// New tables get the room index and the raw table id; an existing table is only
 			// re-initialised with the new level card.
 			uint id = TableManager.HashTableId(roomId, tableId);
 			Table table = InstanceClass<TableManager>.Instance.Find(id);
 			if (table == null)
 			{
 				table = new Table();
-				table.RoomIndex = 0;
+				table.RoomIndex = roomId;
 				table.TblIndex =tableId;
 				InstanceClass<TableManager>.Instance.Add(id, table);
 			}

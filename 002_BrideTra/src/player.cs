@@ -1194,9 +1194,9 @@ namespace BrideTra
 		public void CatchRealSizeOfNumber(int numberX, ref int realNum)
 		{
 			// A and 2 map to 14 and 15, jokers 14 and 15 map to 16 and 17, and the level card maps
-			// to 18. For example, with level 7 the order is 3..6, 8..K, A(14), 2(15), jokers 16
-			// and 17, then 7 at 18.
-			if (numberX <= 2)
+			// to 18, an A or 2 level too. For example, with level 7 the order is 3..6, 8..K,
+			// A(14), 2(15), jokers 16 and 17, then 7 at 18.
+			if (numberX <= 2 && numberX != m_table.LevelCard)
 			{
 				realNum = numberX + 13;
 			}
@@ -1321,14 +1321,16 @@ namespace BrideTra
 				else
 				{
 					//对cardCount < 5 的检查    四条 五条优先打
+					// The run and triple-with-pair maps hold card numbers, not real sizes.
+					int number = Card.ParseNumber(cardPairOfList.Value[0]);
 					if (cardCount == 1)
 					{
 						//单牌，是否可以参与制作顺子，不能就为单牌
-						Boolean falg = CheckIfCanBeHeadOfShunZi(cardPairOfList.Key);
+						Boolean falg = CheckIfCanBeHeadOfShunZi(number);
 						if (falg)
 						{
 							List<int> seqList = new List<int>();
-							MakeShunZiFromNumberX(cardPairOfList.Key, ref seqList);
+							MakeShunZiFromNumberX(number, ref seqList);
 							KeyValuePair<List<int>, CardPatternEnum> pair1 = new KeyValuePair<List<int>, CardPatternEnum>(seqList, CardPatternEnum.ShunZi);
 							m_bestIdeaForEachNumber.Add(cardPairOfList.Key, pair1);
 						}
@@ -1341,11 +1343,11 @@ namespace BrideTra
 					else if (cardCount == 2)
 					{
 						//对子，是否可以制作三连对，不能就为对子
-						Boolean falg = CheckIfCanBeHeadOfSanLianDui(cardPairOfList.Key);
+						Boolean falg = CheckIfCanBeHeadOfSanLianDui(number);
 						if (falg)
 						{
 							List<int> seqList = new List<int>();
-							MakeLianDuiFromNumberX(cardPairOfList.Key, ref seqList);
+							MakeLianDuiFromNumberX(number, ref seqList);
 							KeyValuePair<List<int>, CardPatternEnum> pair1 = new KeyValuePair<List<int>, CardPatternEnum>(seqList, CardPatternEnum.LianDui);
 							m_bestIdeaForEachNumber.Add(cardPairOfList.Key, pair1);
 						}
@@ -1358,17 +1360,17 @@ namespace BrideTra
 					else if (cardCount == 3)
 					{
 						//三条，是否可以三顺，三带二 不能，则为三条
-						Boolean falg = CheckIfCanBeHeadOfSanShun(cardPairOfList.Key);
+						Boolean falg = CheckIfCanBeHeadOfSanShun(number);
 						if (falg)
 						{
 							List<int> seqList = new List<int>();
-							MakeSanShunFromNumberX(cardPairOfList.Key, ref seqList);
+							MakeSanShunFromNumberX(number, ref seqList);
 							KeyValuePair<List<int>, CardPatternEnum> pair1 = new KeyValuePair<List<int>, CardPatternEnum>(seqList, CardPatternEnum.SanShun);
 							m_bestIdeaForEachNumber.Add(cardPairOfList.Key, pair1);
 						}
 						else
 						{
-							falg = CheckIfCanBeHeadOfSanDaiEr(cardPairOfList.Key);
+							falg = CheckIfCanBeHeadOfSanDaiEr(number);
 							if (falg)
 							{
 								List<int> seqList = new List<int>();
@@ -1641,9 +1643,8 @@ namespace BrideTra
 		//检查是否还有炸弹
 		public Boolean CheckIfCanBeTerminate()
 		{
-			// Only true when the hand holds a single rank bucket, which Init never produces since
-			// it creates every rank; as written this returns false after Init.
-			if (m_dictCards.Count == 1 && CheckIfHasBomb())   
+			// Only true when the cards left are all of one rank and form a bomb.
+			if (m_dictCards.Count(kv => kv.Value.Count > 0) == 1 && CheckIfHasBomb())   
 			{
 				return true;
 			}
